@@ -71,6 +71,8 @@ public class GameController : MonoBehaviour
 		// currentDown is set after the reset coroutine has started but before it runs past its
 		// first yield, so the hike marker shows down 1.
 		currentDown = 1;
+		// The reset closes any menu at the end of this frame, so the landing menu opens after it.
+		yield return new WaitForEndOfFrame();
 		openMenu(MenuState.Landing);
 	}
 	
