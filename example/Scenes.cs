@@ -204,15 +204,15 @@ public static class Scenes
 
     static MenuInfoBox InfoBox(MenuRoster roster)
     {
-        var box = Fill(Add<MenuInfoBox>(Obj("InfoBox", roster, 35, -165, -10)));
+        var box = Fill(Add<MenuInfoBox>(Obj("InfoBox", roster, 35, -170, -10)));
         box.rosterMenu = roster;
         box.rosterTitle.text = "Player stats";
         box.rosterInfo.text = "Each rank earns a point to spend";
         box.rosterGreen.text = "Green ranks have points";
         box.swapMessage.text = "Tap a player to swap positions";
         box.swapMessage.renderer.enabled = false;
-        box.strength = Row("Strength", box, 5, 1.5f, 4, false);
-        box.speed = Row("Speed", box, 5, 1.5f, 2, false);
+        box.strength = Row("Strength", box, 5, 1.5f, 3, false);
+        box.speed = Row("Speed", box, 5, 1.5f, 1.5f, false);
         box.balance = Row("Balance", box, 5, 1.5f, 0, false);
         Button("BuyStrength", box, "+Strength", -8, -6, 0);
         Button("BuySpeed", box, "+Speed", 0, -6, 0);
@@ -278,6 +278,11 @@ public static class Scenes
         Route(team1.currentFormation, 9, (15, 12), (6, 24));
         Route(team1.currentFormation, 10, (-10, 20));
 
+        // The game's touch control runs before the menu's, which may load the next level.
+        var ui = Obj("UIController");
+        Add<UIMananger>(ui);
+        Add<UITouchControl>(ui);
+
         var gameObject = Obj("GameController");
         var game = Add<GameController>(gameObject);
         Add<GameTimeControl>(gameObject);
@@ -313,10 +318,6 @@ public static class Scenes
         game.helpTextControl = help;
         game.planningTime = 5;
         game.inGameMenu = InGameMenu();
-
-        var ui = Obj("UIController");
-        Add<UIMananger>(ui);
-        Add<UITouchControl>(ui);
 
         var compositor = Add<SceneCompositor>(Obj("Compositor"));
         compositor.startValue = 3000;

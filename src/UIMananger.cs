@@ -137,7 +137,8 @@ public class UIMananger : UnityEngine.MonoBehaviour {
 						if(touchTarget.name == "NextGameButton") gameController.nextLevel();
 						if(touchTarget.name == "ReplayButton") gameController.retryLevel();
 						if(touchTarget.name == "MainMenu") gameController.exitGame();
-						break;
+						// The play already ended; going on would end it again with the next level's index.
+						return;
 					case MenuState.GameOver:
 						if(!touchTarget) return;
 						if(touchTarget.name == "ReplayButton") gameController.retryLevel();
