@@ -77,6 +77,7 @@ public static class Scenes
 
     static void MainMenu()
     {
+        Add<GameLoadSave>(Obj("GameLoadSave"));
         var cam = Obj("Main Camera", null, 0, 0, -30);
         cam.tag = "MainCamera";
         Add<Camera>(cam).fieldOfView = 40;
@@ -231,6 +232,7 @@ public static class Scenes
             if (layer != FieldLayer) Physics.IgnoreLayerCollision(GroundOnly, layer);
         }
 
+        Add<GameLoadSave>(Obj("GameLoadSave"));
         var field = Obj("Field");
         field.tag = "Field";
         field.layer = FieldLayer;
@@ -494,6 +496,7 @@ public static class Scenes
 
     static void WinGame()
     {
+        Add<GameLoadSave>(Obj("GameLoadSave"));
         var cam = Obj("Main Camera", null, 0, 0, -10);
         cam.tag = "MainCamera";
         Add<Camera>(cam);

@@ -1,22 +1,21 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class SavedGameTests
 {
     [Fact]
-    public void PlayerRecordSurvivesARestart()
+    public void RecordsAndStarsSurviveARestart()
     {
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-        Engine.Restart();
-        GameLoadSave.getName(3);
+        var play = new Play();
         GameLoadSave.setStrength(3, 2);
         GameLoadSave.setExp(3, 25);
-        GameLoadSave.saveAll();
+        GameLoadSave.setStars(2, 3);
+        play.Host.Quit();
 
         Engine.Restart();
 
         Assert.Equal(new[] { "Brian", "2", "0", "0", "25" }, GameLoadSave.getAllStats(3));
         Assert.Equal(2, GameLoadSave.getRank(3));
+        Assert.Equal(3, GameLoadSave.getStars(2));
     }
 }
