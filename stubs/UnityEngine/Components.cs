@@ -30,14 +30,12 @@ namespace UnityEngine
     public class Renderer : Component, IEngineComponent
     {
         public bool enabled = true;
-        Material shared = new Material(), own;
-        /// <summary>This renderer's own copy, made on first use, as the engine does.</summary>
-        public Material material { get => own ??= new Material(shared); set => own = value; }
-        public Material sharedMaterial { get => own ?? shared; set { shared = value; own = null; } }
+        public Material material = new Material();
+        /// <summary>A clone draws with its own copy of the material.</summary>
         public virtual Component CloneComponent()
         {
             var c = (Renderer)MemberwiseClone();
-            c.own = null;
+            c.material = new Material(material);
             return c;
         }
     }

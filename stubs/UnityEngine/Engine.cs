@@ -106,7 +106,11 @@ namespace UnityEngine
                 if (co.waitFor is WaitForEndOfFrame) Advance(co);
             foreach (Object o in pendingDestroy.ToList())
             {
-                if (o is GameObject go) foreach (GameObject t in go.Tree().ToList()) { go.transform.parent?.children.Remove(go.transform); Remove(t); }
+                if (o is GameObject go)
+                {
+                    go.transform.parent?.children.Remove(go.transform);
+                    foreach (GameObject t in go.Tree().ToList()) Remove(t);
+                }
                 else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
             }
             pendingDestroy.Clear();
@@ -187,7 +191,7 @@ namespace UnityEngine
         public static void Log(object message) => Engine.Out.WriteLine(message);
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, IPhonePlayer, Android }
 
     public static class Application
     {

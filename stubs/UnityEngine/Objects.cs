@@ -107,7 +107,6 @@ namespace UnityEngine
         public AudioSource audio => GetComponent<AudioSource>();
         public Animation animation => GetComponent<Animation>();
         public GUIText guiText => GetComponent<GUIText>();
-        public Collider collider => GetComponent<Collider>();
     }
 
     public class Behaviour : Component

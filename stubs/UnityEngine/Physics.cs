@@ -176,7 +176,6 @@ namespace UnityEngine
     {
         public int value;
         public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Team1", "Team2", "Field", "GroundOnly" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
     }
