@@ -219,9 +219,10 @@ namespace UnityEngine
         static System.Random rng = new System.Random(0);
         /// <summary>Set by the host, so that runs repeat exactly.</summary>
         public static int seed { set { rng = new System.Random(value); } }
-        public static float value => (float)rng.NextDouble();
+        /// <summary>0 to 1, both included.</summary>
+        public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + value * (max - min);
     }
 
     public struct Ray
