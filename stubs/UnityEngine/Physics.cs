@@ -59,7 +59,7 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        float R => radius * MaxScale;
+        internal float R => radius * MaxScale;
         internal override float Distance(Vector3 p) => (p - Center).magnitude - R;
         internal override float Bound => R;
         internal override float Bottom => Center.y - R;
@@ -70,9 +70,6 @@ namespace UnityEngine
             float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - R * R, h = b * b - c;
             return h < 0 ? -1 : -b - Mathf.Sqrt(h);
         }
-        internal Vector3 SegmentA => Center;
-        internal Vector3 SegmentB => Center;
-        internal float Radius => R;
     }
 
     public class CapsuleCollider : Collider
@@ -110,7 +107,8 @@ namespace UnityEngine
             {
                 Vector3 oc = ray.origin - end;
                 float bb = Vector3.Dot(rd, oc), hh = bb * bb - (oc.sqrMagnitude - r * r);
-                if (hh >= 0 && -bb - Mathf.Sqrt(hh) >= 0 && (best < 0 || -bb - Mathf.Sqrt(hh) < best)) best = -bb - Mathf.Sqrt(hh);
+                float t = hh < 0 ? -1 : -bb - Mathf.Sqrt(hh);
+                if (t >= 0 && (best < 0 || t < best)) best = t;
             }
             return best;
         }
@@ -206,10 +204,10 @@ namespace UnityEngine
         static List<Collider> Colliders() => Engine.objects.Where(o => o.InScene)
             .SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToList();
 
-        /// <summary>A sphere or capsule's axis and radius; a box is sampled along nothing.</summary>
+        /// <summary>A sphere's or capsule's axis and radius; null for a box.</summary>
         static (Vector3 a, Vector3 b, float r)? Round(Collider c) => c switch
         {
-            SphereCollider s => (s.SegmentA, s.SegmentB, s.Radius),
+            SphereCollider s => (s.Center, s.Center, s.R),
             CapsuleCollider k => (k.A, k.B, k.R),
             _ => null,
         };
