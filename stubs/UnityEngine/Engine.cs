@@ -75,6 +75,11 @@ namespace UnityEngine
         static List<MonoBehaviour> Scripts() =>
             objects.Where(o => o.InScene).SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => !b.destroyed).ToList();
 
+        static void SendAll(string message)
+        {
+            foreach (MonoBehaviour b in Scripts().Where(b => b.started && b.enabled)) Send(b, message);
+        }
+
         /// <summary>One frame, in the engine's order.</summary>
         public static void Frame()
         {
@@ -94,14 +99,14 @@ namespace UnityEngine
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Time.inFixed = true;
-                foreach (MonoBehaviour b in Scripts().Where(b => b.started && b.enabled)) Send(b, "FixedUpdate");
+                SendAll("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 Time.inFixed = false;
             }
-            foreach (MonoBehaviour b in Scripts().Where(b => b.started && b.enabled)) Send(b, "Update");
+            SendAll("Update");
             foreach (Coroutine co in coroutines.ToList())
                 if (!(co.waitFor is WaitForEndOfFrame) && Ready(co)) Advance(co);
-            foreach (MonoBehaviour b in Scripts().Where(b => b.started && b.enabled)) Send(b, "LateUpdate");
+            SendAll("LateUpdate");
             foreach (Coroutine co in coroutines.ToList())
                 if (co.waitFor is WaitForEndOfFrame) Advance(co);
             foreach (Object o in pendingDestroy.ToList())
