@@ -85,6 +85,7 @@ public virtual void endPlay ()
 {
  playing = false;
  passTarget = null;
+ blitz = false;
 }
 
 public virtual void ballThrown (Transform receiver)
@@ -385,12 +386,12 @@ public virtual bool checkQBVisibility (Transform unit)
 	start.y = 1f;
 	var end = quarterback.position;
 	end.y = 1f;
-	// Visible only if the first collider hit belongs to the quarterback; any unit between blocks
+	// Visible only if the first collider hit belongs to the quarterback; anything between blocks
 	// the view.
 	if (Physics.Linecast(start, end, out hit))
 	{
 		UnitController controller = (UnitController) hit.transform.GetComponent(typeof(UnitController));
-		if (controller.playerType == PlayerType.Quarterback)
+		if (controller && controller.playerType == PlayerType.Quarterback)
 			return true;
 		else return false;
 	} 

@@ -140,6 +140,11 @@ public class GameController : MonoBehaviour
 		{
 			gameOver("You lost possesion of the ball by\nfailing on 4th down!");
 		}
+		DefenseAI defenseAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
+		if ( (bool)defenseAI )
+		{
+			defenseAI.endPlay();
+		}
 	}
 	
 	public virtual IEnumerator down ( Transform ballCarrier )
@@ -451,7 +456,7 @@ public class GameController : MonoBehaviour
 				break;
 			case MenuState.Touchdown:
 				// Once the last level in teamData is done, the WinGame scene loads.
-				if ( gameSettings.currentLevelIndex>=gameSettings.teamData.Length - 1 )
+				if ( gameSettings && gameSettings.currentLevelIndex>=gameSettings.teamData.Length - 1 )
 				{
 					Application.LoadLevel("WinGame");
 				}
@@ -505,6 +510,8 @@ public class GameController : MonoBehaviour
 				score2Star = 1;
 			}
 		}
+		// Without settings there is no level to save the stars for.
+		if ( !gameSettings ) return score2Star;
 		int levelIndex = (int)gameSettings.getCurrentLevelIndex();
 		GameLoadSave.setStars(levelIndex, score2Star);
 		// A stored value of -1 for the next level is turned into 0 stars. Existing results for

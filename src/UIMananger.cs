@@ -71,7 +71,7 @@ public class UIMananger : UnityEngine.MonoBehaviour {
 					// don't start a path.
 					if(touchDistance.sqrMagnitude < 25) return;
 					// Only players whose parent is Team1 take drawn paths.
-					if(startTarget.tag == "Player" && startTarget.parent.name == "Team1")
+					if(startTarget && startTarget.tag == "Player" && startTarget.parent.name == "Team1")
 					{
 							UnitPathController line = (UnitPathController) startTarget.gameObject.GetComponent(typeof(UnitPathController));
 				
@@ -106,7 +106,7 @@ public class UIMananger : UnityEngine.MonoBehaviour {
 		if(!touchTarget || gameController.currentState == PlayState.PlayOver) return;
 		
 		if(gameController.currentMenuState != MenuState.Closed) return;
-				if(startTarget.tag == "Player" && startTarget.parent.name == "Team1")
+				if(startTarget && startTarget.tag == "Player" && startTarget.parent.name == "Team1")
 				{
 						UnitPathController line = (UnitPathController) startTarget.gameObject.GetComponent(typeof(UnitPathController));
 						line.endPath(fingerID);

@@ -126,7 +126,7 @@ public class UnitAnimator : MonoBehaviour
             return;
 
         // STATE MACHINE
-        if ((currentState != AnimState.Dead) || (currentState != AnimState.Tackling))
+        if ((currentState != AnimState.Dead) && (currentState != AnimState.Tackling))
         {
             // Speed exactly equal to sprintThreshold counts as Moving, not Sprinting.
             if (unitMover.currentSpeed > sprintThreshold)

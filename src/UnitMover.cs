@@ -242,12 +242,12 @@ public class UnitMover : MonoBehaviour {
 
 		if (currentPath != null) {
 			if (gameController.currentState == PlayState.Playing) {
+				int step = currentStep;
 				stopMoving();
 				int endPos = currentPath.Length - 1;
-				// After a goto during play the step index jumps three points ahead, clamped to the
-				// last point, but stopMoving has already set currentStep to -1, so that index only
-				// matters once following resumes.
-				currentStep = Mathf.Clamp(currentStep + 3, 0, endPos);
+				// After a goto during play the step index jumps three points ahead of where the
+				// unit left its path, clamped to the last point, and following resumes there.
+				currentStep = Mathf.Clamp(step + 3, 0, endPos);
 			}
 		}
 

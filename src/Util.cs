@@ -113,7 +113,7 @@ using UnityEngine.UI;
             // Both checks compare against zero, so the second one adds nothing.
             if (number == 0 || number == 0)
                 return "zero";
-            else if (number < Mathf.Abs (exp)) {
+            else if (number > 0 && number < Mathf.Abs (exp)) {
                 if (number < 20) {
                     switch (number) {
                         case 1:
@@ -218,10 +218,11 @@ using UnityEngine.UI;
                     // An exact multiple leaves num10 null, so 2000 gives "two thousand " with a
                     // trailing space.
                     numString = num1 + " " + num10;
-                } else if (number < Mathf.Pow (10, 9)) {
-                    num1 = intToWords ((int)Mathf.Floor (number / Mathf.Pow (10, 6))) + " million";
-                    if (number % (Mathf.Pow (10, 6)) != 0)
-                        num10 = intToWords ((int)(number % (Mathf.Pow (10, 6))));
+                } else if (number < exp) {
+                    // Whole-number division: a float holds nine digits only roughly.
+                    num1 = intToWords (number / (int)Mathf.Pow (10, 6)) + " million";
+                    if (number % (int)Mathf.Pow (10, 6) != 0)
+                        num10 = intToWords (number % (int)Mathf.Pow (10, 6));
                     numString = num1 + " " + num10;
                 }
             } else

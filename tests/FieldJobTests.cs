@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -47,16 +48,42 @@ public class FieldJobTests
         Assert.All(team2.players, p => Assert.Equal(180, p.eulerAngles.y, 1));
     }
 
+    static void Touch(Vector2 at, Vector2 delta, TouchPhase phase)
+    {
+        Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase });
+        Engine.Frame();
+    }
+
     [Fact]
     public void DrawnRouteIsRunAfterTheSnap()
     {
-        var play = new Play().Level(1).Do("drag Team1/Wayne -20 0 -10");
+        var play = new Play().Level(1);
+        // Touches that start off the field, over nothing, and end on a player are let go.
+        Vector2 sky = new Vector2(5, Screen.height - 1), wayne = Camera.main.WorldToScreenPoint(GameObject.Find("Team1/Wayne").transform.position);
+        Touch(sky, Vector2.zero, TouchPhase.Began);
+        Touch(wayne, wayne - sky, TouchPhase.Ended);
+        Touch(sky, Vector2.zero, TouchPhase.Began);
+        for (int i = 1; i <= 10; i++) Touch(sky + (wayne - sky) * (i / 10f), (wayne - sky) * 0.1f, TouchPhase.Moved);
+        Touch(wayne, Vector2.zero, TouchPhase.Ended);
+        Assert.Equal(0, Engine.Errors);
+
+        play.Do("drag Team1/Wayne -20 0 -10");
         Vector2[] route = Play.Get<UnitPathController>("Team1/Wayne").currentNodes;
         Assert.True(route.Length > 3);
         Assert.True((route.Last() - new Vector2(-20, -10)).magnitude < 1.5f);
 
-        play.Do("tap HikeButton/Hike", "wait 3");
+        play.Do("tap HikeButton/Hike", "wait 1.5");
+        // Sent somewhere else and arrived, he takes up his route three points on.
+        UnitMover mover = Play.Player("Wayne").unitMover;
+        int step = mover.currentStep;
+        Assert.InRange(step, 1, route.Length - 1);
         Vector3 at = GameObject.Find("Team1/Wayne").transform.position;
+        Play.Player("Wayne").gotoPosition(new Vector2(at.x, at.z));
+        play.Do("wait 0.02");
+        Assert.Equal(Math.Min(step + 3, route.Length - 1), mover.currentStep);
+
+        play.Do("wait 1.5");
+        at = GameObject.Find("Team1/Wayne").transform.position;
         Assert.True(at.z > -25 && at.x < -15, "Wayne at " + at);
     }
 
@@ -101,7 +128,7 @@ public class FieldJobTests
     [Fact]
     public void DefenseRushesAndReactsToTheThrow()
     {
-        new Play().Level(4).Do("tap HikeButton/Hike", "wait 0.8");
+        var play = new Play().Level(4).Do("tap HikeButton/Hike", "wait 0.8");
         var ai = Play.Get<DefenseAI>("GameController");
         var team2 = Play.Get<TeamController>("Team2");
         Assert.All(team2.players.Take(4), p => Assert.Equal(Play.Game.ball, p.GetComponent<UnitMover>().chaseTarget));
@@ -109,6 +136,13 @@ public class FieldJobTests
         Play.Get<UnitController>("Team1/Billy").StartCoroutine(Play.Player("Billy").throwBall(GameObject.Find("Team1/John").transform, new Vector3(8, 0, 28)));
         Assert.Equal(GameObject.Find("Team1/John").transform, ai.passTarget);
         Assert.Equal(ai.passTarget, team2.players[6].GetComponent<UnitMover>().chaseTarget);
+
+        // A blitz lasts one play; when the pass falls, the defense's play ends with it.
+        ai.blitz = true;
+        play.Do("wait 8");
+        Assert.Contains("♪ PassIncomplete", play.Log);
+        Assert.False(ai.blitz);
+        Assert.Null(ai.passTarget);
     }
 
     [Fact]
@@ -263,6 +297,12 @@ public class FieldJobTests
             ready = john.IsPlaying("Anim_Catch");
         }
         Assert.True(ready);
+
+        // A unit put down stays down while the others run.
+        UnitAnimator zeke = Play.Player("Zeke").unitAnimator;
+        zeke.dieAnim();
+        play.Do("wait 0.1");
+        Assert.Equal(AnimState.Dead, zeke.currentState);
     }
 
     [Fact]

@@ -105,6 +105,28 @@ public class RuleTests
     }
 
     [Fact]
+    public void AFallingPackageHidesTheQuarterbackFromADefender()
+    {
+        new Play(() => GameLoadSave.setStars(4, 0)).Level(5).Do("wait 2", "tap HikeButton/Hike", "wait 0.6");
+        Transform corner = Play.Get<TeamController>("Team2").players[7], qb = GameObject.Find("Team1/Billy").transform;
+        GameObject.FindWithTag("CarePackage").transform.position = Vector3.Lerp(corner.position, qb.position, 0.5f) + Vector3.up;
+        Assert.False(Play.Get<DefenseAI>("GameController").checkQBVisibility(corner));
+    }
+
+    [Fact]
+    public void AFieldStartedWithoutSettingsOpensItsVictoryMenu()
+    {
+        var play = new Play();
+        Engine.Restart();
+        Engine.LoadNow("Field");
+        play.Do("wait 1.5", "tap InGameMenu/Landing/LevelTitle", "wait 1");
+        Play.Game.StartCoroutine(Play.Game.touchDown(new Vector3(0, 0, 55)));
+        play.Do("wait 1.5", "tap Ball", "wait 2");
+        Assert.Equal(0, Engine.Errors);
+        Assert.Contains("Next game", play.Look());
+    }
+
+    [Fact]
     public void CarouselAndPagesSnapToWholeSlots()
     {
         new Play();

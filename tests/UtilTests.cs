@@ -17,6 +17,8 @@ public class UtilTests
     [InlineData(305, "three hundred and five")]
     [InlineData(2000, "two thousand ")]
     [InlineData(1234567, "one million two hundred and thirty-four thousand five hundred and sixty-seven")]
+    [InlineData(999999999, "nine hundred and ninety-nine million nine hundred and ninety-nine thousand nine hundred and ninety-nine")]
+    [InlineData(-5, null)]
     public void IntToWords(int number, string words) => Assert.Equal(words, Util.intToWords(number));
 
     [Fact]
