@@ -29,8 +29,7 @@ public virtual void  Update (  )
 	// Fraction of time remaining, 1 when full and 0 when expired.
 	var realTime = (timeLeft)/maxTime;
 	
-	// Flashing latches on below a quarter of the time and is never reset here, not even by
-	// setClock.
+	// Flashing latches on below a quarter of the time until setClock starts a new count.
 	if (realTime < 0.25f)
 	flashing = true;
 	
@@ -80,6 +79,7 @@ public virtual void  setClock ( float newTime )
 {
 	timeLeft = newTime;
 	maxTime = newTime;
+	flashing = false;
 }
 
 

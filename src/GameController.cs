@@ -265,11 +265,11 @@ public class GameController : MonoBehaviour
 		{
 			openMenu(MenuState.Status);
 		}
+		// The flag is cleared before the wait, so a later endPlay call cannot start a second reset
+		// for the same play.
+		nextPlayReady = false;
 		yield return new WaitForSeconds((Convert.ToSingle(1)));
 		StartCoroutine(reset());
-		// The flag is cleared after the reset coroutine has been started, so a later endPlay call
-		// cannot start a second reset for the same play.
-		nextPlayReady = false;
 		gameClock.stopClock();
 	}
 	
@@ -501,7 +501,7 @@ public class GameController : MonoBehaviour
 		}
 		else
 		{
-			if ( score<0.5f&&score>0.25f )
+			if ( score<=0.5f&&score>0.25f )
 			{
 				score2Star = 2;
 			}

@@ -84,10 +84,10 @@ public class GameTimeControl : MonoBehaviour {
 
 	public virtual void setTime(object scale) {
 		goalRate = System.Convert.ToSingle(scale);;
-		// Scale 0 clears the paused flag and any other scale sets it.
+		// Scale 0 sets the paused flag and any other scale clears it.
 		if (System.Convert.ToSingle(scale) == 0)
-			paused = false;
+			paused = true;
 		else 
-		paused = true;
+		paused = false;
 	}
 }

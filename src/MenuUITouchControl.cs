@@ -124,9 +124,9 @@ public class MenuUITouchControl : MonoBehaviour
 				if (item.phase == TouchPhase.Began) {
 					vector = Vector2.zero;
 					this.touchDistance = Vector2.zero;
-					// Touch distance and time are single shared values, so with several fingers
-					// their readings mix.
-					touchTime[0] = 0;
+					// Touch distance is a single shared value, so with several fingers its readings
+					// mix; each finger keeps its own time.
+					touchTime[i] = 0;
 					Physics.Raycast(ray, out raycastHit);
 					this.uiManager.touchDown(raycastHit.transform, i);
 					this.startTargets[i] = raycastHit.transform;
@@ -138,7 +138,7 @@ public class MenuUITouchControl : MonoBehaviour
 					Physics.Raycast(ray, out raycastHit);
 					this.uiManager.touchDrag(vector, this.touchDistance, vector2, raycastHit.transform, this.startTargets[i], i);
 					this.touchDistance += vector;
-					touchTime[0] = touchTime[0] + this.deltaTime;
+					touchTime[i] = touchTime[i] + this.deltaTime;
 					if (gestureArmed[i]) {
 						if (!((this.touchDistance.x >= -5))) {
 							this.uiManager.swipeLeft(this.startTargets[i], raycastHit.transform, i);

@@ -44,12 +44,13 @@ public class ObjectBall : MonoBehaviour
 
 	public virtual IEnumerator initBall()
 	{
+		// The lock is cleared at the throw, so a close receiver is locked onto only once.
+		this.lockedOn = false;
 		// Collision turns on a quarter second after the throw so the ball can leave the passer's
 		// hands first.
 		yield return new WaitForSeconds(0.25f);
 		ballCollision.enabled = true;
 		this.rigidbody.isKinematic = false;
-		this.lockedOn = false;
 	}
 
 	public virtual void Update()

@@ -24,7 +24,8 @@ public class TransformAnimator : UnityEngine.MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// timer runs from 0 to 1 at speed units per real second, so speed 2 finishes in half a second.
+	/// timer runs from 0 to 1 at speed units per second, real or game time as timeType says, so
+	/// speed 2 finishes in half a second.
 	/// Once timer reaches 1 the component removes itself.
 	/// </summary>
 	public virtual void  Update (){
@@ -35,7 +36,7 @@ public class TransformAnimator : UnityEngine.MonoBehaviour {
 		{
 			// Vector3.Lerp clamps timer to 1, so an overshooting last step still lands exactly on
 			// to.
-			timer+=deltaTime*speed;
+			timer+=(timeType == TimeType.RealTime ? deltaTime : Time.deltaTime)*speed;
 			
 			if(local)
 				transform.localPosition = Vector3.Lerp(from,to,timer);

@@ -140,9 +140,9 @@ public class UnitController : MonoBehaviour {
 
 		//Animation back and forth with strafing
 		float deltaAngle = Mathf.Abs(lookAtGoal - unitMover.rotGoal);
-		// Because of the "or", this test is true for every angle, so backstep is set each frame.
-		// Only the check below can clear it, for differences under 90 or over 270 degrees.
-		if (deltaAngle > 85 || deltaAngle < 265)
+		// Backstep is set between 85 and 265 degrees and cleared under 90 or over 270, so it holds
+		// its last value from 265 to 270.
+		if (deltaAngle > 85 && deltaAngle < 265)
 			unitAnimator.backstep = true;
 		if (deltaAngle < 90 || deltaAngle > 270)
 			unitAnimator.backstep = false;
@@ -237,9 +237,8 @@ public class UnitController : MonoBehaviour {
 		int delta = attackStrength - unitMover.balance;
 		float rand = Random.value;
 		
-		// A difference of exactly 4 matches no branch, so the push always goes through. Above 4 it
-		// lands 90% of the time, at 3 it lands 25%, and at 2 it lands 10%.
-		if (delta > 4)
+		// From 4 up the push lands 90% of the time, at 3 it lands 25%, and at 2 it lands 10%.
+		if (delta >= 4)
 		{
 			if (rand > .9f)
 				return;
@@ -271,9 +270,8 @@ public class UnitController : MonoBehaviour {
 		// adding to it. For a unit direction the result is 150 sideways plus 300 upward.
 		rigidbody.AddForce(dir*150f + (Vector3.up * 300f), ForceMode.Impulse);
 
-		// Vector3.Angle is unsigned and lies between 0 and 180, so a push to the left or to the
-		// right produces the same facing.
-		float rot = Vector3.Angle(dir, Vector3.forward);
+		// The unit faces the way it is pushed, to the left or to the right.
+		float rot = Util.getDirection(dir);
 		rigidbody.rotation = Quaternion.Euler(0f, rot, 0f);
 	}
 

@@ -141,8 +141,8 @@ public class UnitMover : MonoBehaviour {
 		enemyMover.tackled();
 
 		// The first tackler sits directly on the head, the second and third to either side; later
-		// tacklers keep whatever offset they last had.
-		switch (enemyMover.tackledCount) {
+		// tacklers keep whatever offset they last had. tackled() has already counted this one.
+		switch (enemyMover.tackledCount - 1) {
 			case 0 :
 				tackledOffset = new Vector3(0f, 0f, 0f);
 				break;
@@ -223,7 +223,7 @@ public class UnitMover : MonoBehaviour {
 				Vector2 nextPoint = currentPath[currentStep];
 				Vector2 currentPoint = new Vector2(transform.position.x, transform.position.z);
 				rotGoal = Util.getDirection(currentPoint, nextPoint);
-				float rotDif = Mathf.Clamp(Mathf.Abs(rotGoal - transform.eulerAngles.y), 0f, 50f);
+				float rotDif = Mathf.Clamp(Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, rotGoal)), 0f, 50f);
 				// Turns are capped at 50 degrees: a straight leg adds 0.15, a 50 degree turn
 				// subtracts 0.35, so sharp corners bleed off the sprint built up on straight runs.
 				sprintGoal += 0.15f - rotDif / 50 * 0.5f;

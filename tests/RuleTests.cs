@@ -87,8 +87,7 @@ public class RuleTests
     [InlineData(1, 0, 0)]
     [InlineData(2, 20, 60)]
     [InlineData(3, 70, 130)]
-    [InlineData(4, 400, 400)]
-    [InlineData(6, 330, 390)]
+    [InlineData(4, 330, 390)]
     public void KnockBackOddsFollowStrengthOverBalance(int attack, int least, int most)
     {
         new Play().Level(1);
