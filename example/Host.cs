@@ -75,9 +75,9 @@ public class Host
         return s.z > camera.nearClipPlane && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
     }
 
-    static Touch Finger(Vector2 at, Vector2 delta, TouchPhase phase) => new Touch { position = at, deltaPosition = delta, phase = phase };
+    public static Touch Finger(Vector2 at, Vector2 delta, TouchPhase phase) => new Touch { position = at, deltaPosition = delta, phase = phase };
 
-    void Frame(Touch touch)
+    public void Frame(Touch touch)
     {
         Input.SetTouches(touch);
         Engine.Frame();

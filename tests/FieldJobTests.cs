@@ -48,23 +48,17 @@ public class FieldJobTests
         Assert.All(team2.players, p => Assert.Equal(180, p.eulerAngles.y, 1));
     }
 
-    static void Touch(Vector2 at, Vector2 delta, TouchPhase phase)
-    {
-        Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase });
-        Engine.Frame();
-    }
-
     [Fact]
     public void DrawnRouteIsRunAfterTheSnap()
     {
         var play = new Play().Level(1);
         // Touches that start off the field, over nothing, and end on a player are let go.
         Vector2 sky = new Vector2(5, Screen.height - 1), wayne = Camera.main.WorldToScreenPoint(GameObject.Find("Team1/Wayne").transform.position);
-        Touch(sky, Vector2.zero, TouchPhase.Began);
-        Touch(wayne, wayne - sky, TouchPhase.Ended);
-        Touch(sky, Vector2.zero, TouchPhase.Began);
-        for (int i = 1; i <= 10; i++) Touch(sky + (wayne - sky) * (i / 10f), (wayne - sky) * 0.1f, TouchPhase.Moved);
-        Touch(wayne, Vector2.zero, TouchPhase.Ended);
+        play.Host.Frame(Host.Finger(sky, Vector2.zero, TouchPhase.Began));
+        play.Host.Frame(Host.Finger(wayne, wayne - sky, TouchPhase.Ended));
+        play.Host.Frame(Host.Finger(sky, Vector2.zero, TouchPhase.Began));
+        for (int i = 1; i <= 10; i++) play.Host.Frame(Host.Finger(sky + (wayne - sky) * (i / 10f), (wayne - sky) * 0.1f, TouchPhase.Moved));
+        play.Host.Frame(Host.Finger(wayne, Vector2.zero, TouchPhase.Ended));
         Assert.Equal(0, Engine.Errors);
 
         play.Do("drag Team1/Wayne -20 0 -10");
