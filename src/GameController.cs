@@ -86,12 +86,12 @@ public class GameController : MonoBehaviour
 		// set here.
 		if ( (!gameSettings) )
 		{
-			gameClock.setClock(Convert.ToSingle(10));
+			gameClock.setClock(10);
 			lineOfScrimmage = 0;
 		}
 		else
 		{
-			gameClock.setClock(Convert.ToSingle(gameSettings.getTime()));
+			gameClock.setClock(gameSettings.getTime());
 			lineOfScrimmage = gameSettings.getStartPosition();
 			// The first-down target starts 10 units beyond the starting line of scrimmage.
 			setFirstDown(lineOfScrimmage + 10);
@@ -128,20 +128,20 @@ public class GameController : MonoBehaviour
 		markerBallDown.showMarker(ball.position);
 		currentState = PlayState.PlayOver;
 		gameCamera.playOver();
-		yield return new WaitForSeconds((Convert.ToSingle(1)));
+		yield return new WaitForSeconds(1);
 		pauseTime();
 		nextPlayReady = true;
 		if ( gameClock.isGameOver() )
 		{
 			gameOver("Time expired! Make sure to\nkeep and eye on the clock!");
 		}
-		currentDown = (int)((Convert.ToDouble(currentDown)+Convert.ToDouble(1)));
+		currentDown++;
 		if ( currentDown>4 )
 		{
 			gameOver("You lost possesion of the ball by\nfailing on 4th down!");
 		}
 		DefenseAI defenseAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
-		if ( (bool)defenseAI )
+		if ( defenseAI )
 		{
 			defenseAI.endPlay();
 		}
@@ -152,7 +152,7 @@ public class GameController : MonoBehaviour
 		playSound("Sack");
 		currentState = PlayState.PlayOver;
 		gameCamera.playOver();
-		yield return new WaitForSeconds((Convert.ToSingle(1)));
+		yield return new WaitForSeconds(1);
 		nextPlayReady = true;
 		pauseTime();
 		markerDistance.showMarker(lineOfScrimmage, ball.position, firstDown);
@@ -160,7 +160,7 @@ public class GameController : MonoBehaviour
 		{
 			gameOver("Time expired! Make sure to\nkeep and eye on the clock!");
 		}
-		currentDown = (int)((Convert.ToDouble(currentDown)+Convert.ToDouble(1)));
+		currentDown++;
 		// The first-down line moves 10 units past the spot where the ball was downed. For example,
 		// a ball downed at z = 23 sets firstDown to 33.
 		if ( ball.position.z>firstDown )
@@ -188,7 +188,7 @@ public class GameController : MonoBehaviour
 			gameOver("SAFETY!\nYou were tackled in the opponent's endzone.");
 		}
 		DefenseAI defenseAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
-		if ( (bool)defenseAI )
+		if ( defenseAI )
 		{
 			defenseAI.endPlay();
 		}
@@ -212,7 +212,7 @@ public class GameController : MonoBehaviour
 		yield return new WaitForSeconds(0.3f);
 		currentState = PlayState.Playing;
 		DefenseAI defenceAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
-		if ( (bool)defenceAI )
+		if ( defenceAI )
 		{
 			defenceAI.StartCoroutine(defenceAI.startPlay());
 		}
@@ -224,7 +224,7 @@ public class GameController : MonoBehaviour
 		gameCamera.passCam();
 		markerBallCarrier.hideMarker();
 		DefenseAI defenseAI = (DefenseAI)transform.GetComponent(typeof(DefenseAI));
-		if ( (bool)defenseAI )
+		if ( defenseAI )
 		{
 			defenseAI.ballThrown(receiver);
 		}
@@ -242,7 +242,7 @@ public class GameController : MonoBehaviour
 	
 	public virtual IEnumerator endPlay (  )
 	{
-		if ( (bool)ball.parent )
+		if ( ball.parent )
 		{
 			if ( ball.position.z>50 )
 			{
@@ -268,7 +268,7 @@ public class GameController : MonoBehaviour
 		// The flag is cleared before the wait, so a later endPlay call cannot start a second reset
 		// for the same play.
 		nextPlayReady = false;
-		yield return new WaitForSeconds((Convert.ToSingle(1)));
+		yield return new WaitForSeconds(1);
 		StartCoroutine(reset());
 		gameClock.stopClock();
 	}
@@ -280,11 +280,11 @@ public class GameController : MonoBehaviour
 		victory = true;
 		currentState = PlayState.PlayOver;
 		gameCamera.playOver();
-		yield return new WaitForSeconds((Convert.ToSingle(1)));
+		yield return new WaitForSeconds(1);
 		nextPlayReady = true;
 		pauseTime();
 		DefenseAI defenseAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
-		if ( (bool)defenseAI )
+		if ( defenseAI )
 		{
 			defenseAI.endPlay();
 		}
@@ -302,7 +302,7 @@ public class GameController : MonoBehaviour
 		for ( ; tempVar2 < tempArray1.Length; tempVar2++ )
 		{
 			GameObject package = tempArray1[tempVar2];
-			((CarePackageControl)(package.GetComponent(typeof(CarePackageControl))) as CarePackageControl).killMe();
+			((CarePackageControl)package.GetComponent(typeof(CarePackageControl))).killMe();
 		}
 		markerBallDown.hideMarker();
 		markerDistance.hideMarker();
@@ -315,7 +315,7 @@ public class GameController : MonoBehaviour
 		// ball keeps the spot where the carrier was downed.
 		if ( (!ball.parent) )
 		{
-			float z = ((float)(lineOfScrimmage));
+			float z = lineOfScrimmage;
 			Vector3 tempVar1 = ball.position;
 			tempVar1.z = z;
 			ball.position = tempVar1;
@@ -330,7 +330,7 @@ public class GameController : MonoBehaviour
 		// the old value when setLineOfScrimmage starts.
 		setLineOfScrimmage(ball.position.z);
 		markerHikeButton.showMarker(ball.position, currentDown, firstDown - lineOfScrimmage);
-		if ( (bool)gameSettings )
+		if ( gameSettings )
 		{
 			// The care package count is the level index divided by 4 (integer division), clamped
 			// to 0..5. For example, level 9 gives 2 packages and level 25 gives 5.
@@ -338,7 +338,7 @@ public class GameController : MonoBehaviour
 			carePackageLaunch.releasePackages(lineOfScrimmage, careAmount);
 		}
 		// Help text appears only on the first five levels, indexes 0 to 4.
-		if ( (bool)gameSettings && gameSettings.getCurrentLevelIndex()<5 )
+		if ( gameSettings && gameSettings.getCurrentLevelIndex()<5 )
 		{
 			helpTextControl.open(lineOfScrimmage);
 		}
@@ -388,7 +388,7 @@ public class GameController : MonoBehaviour
 		Vector3 from = new Vector3(0, 0.05f, newPos);
 		Vector3 to = new Vector3(0, 0.05f, lineOfScrimmage);
 		lineOfScrimmage = newPos;
-		TransformAnimator animator = ((TransformAnimator)(markerLOS.gameObject.AddComponent(typeof(TransformAnimator))));
+		TransformAnimator animator = (TransformAnimator)markerLOS.gameObject.AddComponent(typeof(TransformAnimator));
 		animator.setAnimation(to, from, 1.0f, TimeType.RealTime);
 	}
 	
@@ -397,7 +397,7 @@ public class GameController : MonoBehaviour
 		firstDown = newPos;
 		Vector3 from = new Vector3(0, 0.05f, newPos);
 		Vector3 to = new Vector3(0, 0.05f, ball.position.z);
-		TransformAnimator animator = ((TransformAnimator)(markerFirstDownLine.gameObject.AddComponent(typeof(TransformAnimator))));
+		TransformAnimator animator = (TransformAnimator)markerFirstDownLine.gameObject.AddComponent(typeof(TransformAnimator));
 		animator.setAnimation(to, from, 1.0f, TimeType.RealTime);
 	}
 	
@@ -416,19 +416,19 @@ public class GameController : MonoBehaviour
 		}
 		else
 		{
-			int newExp = GameLoadSave.getExp(((UnitController)(player.GetComponent(typeof(UnitController))) as UnitController).playerId);
+			int newExp = GameLoadSave.getExp(((UnitController)player.GetComponent(typeof(UnitController))).playerId);
 			newExp += amount;
-			GameLoadSave.setExp(((UnitController)(player.GetComponent(typeof(UnitController))) as UnitController).playerId, newExp);
+			GameLoadSave.setExp(((UnitController)player.GetComponent(typeof(UnitController))).playerId, newExp);
 			Transform marker = player.Find("ExpMarker");
 			ObjectExpMarker markerScript = null;
-			if ( (bool)marker )
+			if ( marker )
 			{
 				markerScript = (ObjectExpMarker)marker.GetComponent(typeof(ObjectExpMarker));
 				markerScript.updateMarker(amount, newExp);
 			}
 			else
 			{
-				GameObject markerObject = ((GameObject)(Instantiate(markerExpPrefab, player.position, Quaternion.Euler(0, 180, 0))));
+				GameObject markerObject = (GameObject)Instantiate(markerExpPrefab, player.position, Quaternion.Euler(0, 180, 0));
 				markerScript = (ObjectExpMarker)markerObject.GetComponent(typeof(ObjectExpMarker));
 				markerScript.showMarker(player, amount, newExp);
 			}
@@ -438,7 +438,7 @@ public class GameController : MonoBehaviour
 	
 	public virtual int getExp ( Transform player )
 	{
-		return GameLoadSave.getExp(((UnitController)(player.GetComponent(typeof(UnitController))) as UnitController).playerId);
+		return GameLoadSave.getExp(((UnitController)player.GetComponent(typeof(UnitController))).playerId);
 	}
 	
 	public virtual void openMenu ( MenuState newState )
@@ -512,13 +512,13 @@ public class GameController : MonoBehaviour
 		}
 		// Without settings there is no level to save the stars for.
 		if ( !gameSettings ) return score2Star;
-		int levelIndex = (int)gameSettings.getCurrentLevelIndex();
+		int levelIndex = gameSettings.getCurrentLevelIndex();
 		GameLoadSave.setStars(levelIndex, score2Star);
 		// A stored value of -1 for the next level is turned into 0 stars. Existing results for
 		// that level are left untouched.
-		if ( GameLoadSave.getStars((int)((Convert.ToDouble(levelIndex)+Convert.ToDouble(1)))) ==-1 )
+		if ( GameLoadSave.getStars(levelIndex + 1) ==-1 )
 		{
-			GameLoadSave.setStars((int)((Convert.ToDouble(levelIndex)+Convert.ToDouble(1))), 0);
+			GameLoadSave.setStars(levelIndex + 1, 0);
 		}
 		return score2Star;
 	}
@@ -534,7 +534,7 @@ public class GameController : MonoBehaviour
 	public virtual void nextLevel (  )
 	{
 		int levelIndex = gameSettings.getCurrentLevelIndex();
-		levelIndex = (int)((Convert.ToDouble(levelIndex)+Convert.ToDouble(1)));
+		levelIndex++;
 		gameSettings.setUpLevelData(levelIndex);
 		Application.LoadLevel("Field");
 	}

@@ -82,10 +82,10 @@ public class GameTimeControl : MonoBehaviour {
 		playerPause = false;
 	}
 
-	public virtual void setTime(object scale) {
-		goalRate = System.Convert.ToSingle(scale);;
+	public virtual void setTime(float scale) {
+		goalRate = scale;
 		// Scale 0 sets the paused flag and any other scale clears it.
-		if (System.Convert.ToSingle(scale) == 0)
+		if (scale == 0)
 			paused = true;
 		else 
 		paused = false;

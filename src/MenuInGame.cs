@@ -265,7 +265,7 @@ public class MenuInGame : MonoBehaviour {
 			starsEarned = gameController.getStars();
 			// The sound name is built from the star count, so three stars plays "3Star". There
 			// must be a sound with that name for each possible count.
-			gameController.playSound((string)(starsEarned + "Star")); // Play a fanfare!
+			gameController.playSound(starsEarned + "Star"); // Play a fanfare!
 			
 			// Open victory menu.
 			victoryOpen = true;

@@ -86,8 +86,8 @@ public class MenuLevelController : MonoBehaviour
 
 				MenuLevelItem item = (MenuLevelItem)obj.GetComponent(typeof(MenuLevelItem));
 				item.setStars(lockStars);
-				item.setTitle(desc[(0 * 1)]);
-				item.setDescription(desc[(1 * 1)]);
+				item.setTitle(desc[0]);
+				item.setDescription(desc[1]);
 				item.setLevelID(itemIter);
 				item.setBadge(gameSettings.getBadgeTexture(itemIter));
 

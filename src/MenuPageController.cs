@@ -96,7 +96,7 @@ public class MenuPageController : MonoBehaviour
 	public virtual void collapseItems()
 	{
 		for(int i = 0;i < items.Length;i++) {
-			((MenuLevelItem)(items[i].GetComponent(typeof(MenuLevelItem)) as MenuLevelItem)).collapse();
+			((MenuLevelItem)items[i].GetComponent(typeof(MenuLevelItem))).collapse();
 		}
 		this.collapsed = true;
 	}
@@ -104,7 +104,7 @@ public class MenuPageController : MonoBehaviour
 	public virtual void expandItems()
 	{
 		for(int i = 0;i < items.Length;i++) {
-			((MenuLevelItem)(items[i].GetComponent(typeof(MenuLevelItem)) as MenuLevelItem)).expand();
+			((MenuLevelItem)items[i].GetComponent(typeof(MenuLevelItem))).expand();
 		}
 		this.collapsed = false;
 	}

@@ -76,7 +76,7 @@ public class MenuRosterPad : MonoBehaviour
 				// so it appears once the slide is mostly done and fires only once per open().
 				if ((base.transform.localPosition.y > this.openGoal.y - 10)) {
 					openInfoBox = false;
-					infoBox.StartCoroutine(infoBox.open(playerId, ((UnityEngine.Object)base.transform).name));
+					infoBox.StartCoroutine(infoBox.open(playerId, base.transform.name));
 				}
 			}
 		}

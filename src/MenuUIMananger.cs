@@ -27,7 +27,7 @@ public class MenuUIMananger : MonoBehaviour
 	public virtual void touchDown(Transform touchTarget, int fingerID)
 	{
 		// A miss gives a null target, which is ignored.
-		if (!((UnityEngine.Object)touchTarget)) {
+		if (!touchTarget) {
 			return;
 		}
 		if ((touchTarget.tag == "Carosel")) {
@@ -46,7 +46,7 @@ public class MenuUIMananger : MonoBehaviour
 			this.menuLevelController.setPos(touchDelta.x);
 		}
 		// Carousel drags follow the object first touched, not the one now under the finger.
-		if (!((UnityEngine.Object)startTarget)) {
+		if (!startTarget) {
 			return;
 		}
 		if ((startTarget.tag == "Carosel")) {
@@ -59,7 +59,7 @@ public class MenuUIMananger : MonoBehaviour
 		if ((this.MenuCamera.currentMenu == "LevelSelect")) {
 			this.menuLevelController.release();
 		}
-		if (!((UnityEngine.Object)startTarget)) {
+		if (!startTarget) {
 			return;
 		}
 		if ((startTarget.tag == "Carosel")) {
@@ -69,12 +69,12 @@ public class MenuUIMananger : MonoBehaviour
 
 	public virtual void tap(Transform touchTarget, int fingerID)
 	{
-		if (!((UnityEngine.Object)touchTarget)) {
+		if (!touchTarget) {
 			return;
 		}
 		// Checks are not exclusive; an object that matched several names or tags would trigger
 		// each action in turn.
-		if ((((UnityEngine.Object)touchTarget).name == "Items")) {
+		if ((touchTarget.name == "Items")) {
 			this.menuCarosel.press();
 		}
 		if ((touchTarget.tag == "LevelItem")) {
@@ -88,30 +88,30 @@ public class MenuUIMananger : MonoBehaviour
 		if ((touchTarget.tag == "Pad")) {
 			((MenuRoster)touchTarget.parent.GetComponent(typeof(MenuRoster))).open(touchTarget);
 		}
-		if ((((UnityEngine.Object)touchTarget).name == "Back")) {
+		if ((touchTarget.name == "Back")) {
 			this.MenuCamera.setState("Carosel");
 		}
 		// The buy and reset buttons must be direct children of the object holding the MenuInfoBox.
-		if ((((UnityEngine.Object)touchTarget).name == "BuyStrength")) {
+		if ((touchTarget.name == "BuyStrength")) {
 			((MenuInfoBox)touchTarget.parent.GetComponent(typeof(MenuInfoBox))).buyStrength();
 		}
-		if ((((UnityEngine.Object)touchTarget).name == "BuySpeed")) {
+		if ((touchTarget.name == "BuySpeed")) {
 			((MenuInfoBox)touchTarget.parent.GetComponent(typeof(MenuInfoBox))).buySpeed();
 		}
-		if ((((UnityEngine.Object)touchTarget).name == "BuyBalance")) {
+		if ((touchTarget.name == "BuyBalance")) {
 			((MenuInfoBox)touchTarget.parent.GetComponent(typeof(MenuInfoBox))).buyBalance();
 		}
-		if ((((UnityEngine.Object)touchTarget).name == "ResetStats")) {
+		if ((touchTarget.name == "ResetStats")) {
 			((MenuInfoBox)touchTarget.parent.GetComponent(typeof(MenuInfoBox))).resetStats();
 		}
-		if ((((UnityEngine.Object)touchTarget).name == "SwapPosition")) {
+		if ((touchTarget.name == "SwapPosition")) {
 			((MenuRoster)touchTarget.parent.GetComponent(typeof(MenuRoster))).startSwap();
 		}
-		if ((((UnityEngine.Object)touchTarget).name == "CloseDialog")) {
+		if ((touchTarget.name == "CloseDialog")) {
 			((MenuDialog)touchTarget.parent.GetComponent(typeof(MenuDialog))).closeDialog();
 		}
 		// The dialog is closed before saved data is wiped, then the main menu scene is reloaded.
-		if ((((UnityEngine.Object)touchTarget).name == "ResetGame")) {
+		if ((touchTarget.name == "ResetGame")) {
 			((MenuDialog)touchTarget.parent.GetComponent(typeof(MenuDialog))).closeDialog();
 			GameLoadSave.deleteAll();
 			Application.LoadLevel("MainMenu");

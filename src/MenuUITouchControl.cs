@@ -88,7 +88,7 @@ public class MenuUITouchControl : MonoBehaviour
 					// Past tapTime, a finger still on its start object with x+y movement under 3
 					// counts as a long press on it; otherwise a long press with null.
 					if (!((this.touchTime[0] <= this.tapTime))) {
-						if ((((UnityEngine.Object)this.startTargets[0] == (UnityEngine.Object)raycastHit.transform) && !((this.touchDistance.x + this.touchDistance.y >= 3)))) {
+						if (((this.startTargets[0] == raycastHit.transform) && !((this.touchDistance.x + this.touchDistance.y >= 3)))) {
 							this.uiManager.longTouched(this.startTargets[0]);
 							gestureArmed[0] = false;
 						}
@@ -157,7 +157,7 @@ public class MenuUITouchControl : MonoBehaviour
 							gestureArmed[i] = false;
 						}
 						if (!((this.touchTime[i] <= this.tapTime))) {
-							if ((((UnityEngine.Object)this.startTargets[i] == (UnityEngine.Object)raycastHit.transform) && !((this.touchDistance.x + this.touchDistance.y >= 3)))) {
+							if (((this.startTargets[i] == raycastHit.transform) && !((this.touchDistance.x + this.touchDistance.y >= 3)))) {
 								this.uiManager.longTouched(this.startTargets[i]);
 								gestureArmed[i] = false;
 							}

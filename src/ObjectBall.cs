@@ -55,7 +55,7 @@ public class ObjectBall : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (((UnityEngine.Object)this.hikeTarget)) {
+		if (this.hikeTarget) {
 			Vector3 vector = this.hikeTarget.position;
 			vector.y = vector.y + 1;
 			base.transform.position = Vector3.MoveTowards(base.transform.position, vector, Time.deltaTime * 10);
@@ -66,7 +66,7 @@ public class ObjectBall : MonoBehaviour
 				this.hikeTarget = null;
 			}
 		}
-		if (((UnityEngine.Object)this.intendedTarget && !(this.lockedOn))) {
+		if ((this.intendedTarget && !(this.lockedOn))) {
 			float num = (this.intendedTarget.position - base.transform.position).sqrMagnitude;
 			// Within about 7 units (squared 50) the pass locks onto the receiver, so defenders are
 			// told to block and the receiver readies once.
@@ -78,7 +78,7 @@ public class ObjectBall : MonoBehaviour
 			}
 		}
 		// Yardage checks run only while a parented ball is being carried in play.
-		if ((this.gameController.currentState == PlayState.Playing && ((UnityEngine.Object)base.transform.parent))) {
+		if ((this.gameController.currentState == PlayState.Playing && base.transform.parent)) {
 			if (this.firstReady) {
 				if (!((base.transform.position.z <= this.nextFirst))) {
 					this.firstReady = false;
@@ -128,7 +128,7 @@ public class ObjectBall : MonoBehaviour
 		Transform transform = collision.gameObject.transform;
 		// Any hit clears the lock, so the receiver is released even on a drop.
 		this.lockedOn = false;
-		if (((UnityEngine.Object)this.intendedTarget)) {
+		if (this.intendedTarget) {
 			((UnitAnimator)this.intendedTarget.GetComponent(typeof(UnitAnimator))).reset();
 			((UnitController)this.intendedTarget.GetComponent(typeof(UnitController))).setLookAt(null);
 			this.intendedTarget = null;

@@ -33,7 +33,7 @@ public class ObjectCarrierMarker : MonoBehaviour
 	{
 		// A scale set elsewhere eases back to 1 over about a fifth of a second.
 		base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one, Time.deltaTime * 5);
-		if (((UnityEngine.Object)target)) {
+		if (target) {
 			base.transform.position = target.position;
 		} else {
 			base.transform.localPosition = Vector3.zero;
@@ -62,8 +62,8 @@ public class ObjectCarrierMarker : MonoBehaviour
 		// shows Rank 3.
 		float num = totalExp / 10f + 0.01f;
 		int num2 = Mathf.FloorToInt(num);
-		playerName_Right.text = ((UnityEngine.Object)player).name;
-		playerName_Left.text = ((UnityEngine.Object)player).name;
+		playerName_Right.text = player.name;
+		playerName_Left.text = player.name;
 		PlayerPosition_Right.text = ("Rank " + num2);
 		PlayerPosition_Left.text = ("Rank " + num2);
 	}

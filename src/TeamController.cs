@@ -50,7 +50,7 @@ public class TeamController : MonoBehaviour
             for (int x = 0; x < players.Length; x++)
             {
                 UnitController uc = null;
-                uc = (UnitController)(players[x].GetComponent(typeof(UnitController)));
+                uc = (UnitController)players[x].GetComponent(typeof(UnitController));
                 if (uc.liningUp == true)
                     allReady = false;
             }
@@ -70,10 +70,10 @@ public class TeamController : MonoBehaviour
         for (int x = 0; x < formatt.Length; x++)
         {
             GameObject newPlayer;
-            newPlayer = ((GameObject)(UnityEngine.Object.Instantiate(playerPrefab, formatt[x].position, formatt[x].rotation)));
+            newPlayer = (GameObject)UnityEngine.Object.Instantiate(playerPrefab, formatt[x].position, formatt[x].rotation);
             newPlayer.transform.parent = transform;
             UnitController unitController;
-            unitController = (UnitController)(newPlayer.GetComponent(typeof(UnitController)));
+            unitController = (UnitController)newPlayer.GetComponent(typeof(UnitController));
             // Offensive names and stats come from saved data keyed by the slot index, so slot x
             // always maps to saved player x.
             newPlayer.name = GameLoadSave.getName(x);
@@ -82,7 +82,7 @@ public class TeamController : MonoBehaviour
 
             // Load settings
             UnitMover unitMover;
-            unitMover = (UnitMover)(newPlayer.GetComponent(typeof(UnitMover)));
+            unitMover = (UnitMover)newPlayer.GetComponent(typeof(UnitMover));
             unitMover.strength = GameLoadSave.getStrength(unitController.playerId);
             unitMover.speed = GameLoadSave.getSpeed(unitController.playerId);
             unitMover.balance = GameLoadSave.getBalance(unitController.playerId);
@@ -127,17 +127,17 @@ public class TeamController : MonoBehaviour
         foreach (Transform position in formatt)
         {
             GameObject newPlayer;
-            newPlayer = ((GameObject)(UnityEngine.Object.Instantiate(playerPrefab, position.position, position.rotation)));
+            newPlayer = (GameObject)UnityEngine.Object.Instantiate(playerPrefab, position.position, position.rotation);
             newPlayer.transform.parent = transform;
             // Defensive players first take the slot name, which the AI name below replaces when
             // settings exist.
             newPlayer.transform.name = position.name;
 
             UnitController unitController;
-            unitController = (UnitController)(newPlayer.GetComponent(typeof(UnitController)));
+            unitController = (UnitController)newPlayer.GetComponent(typeof(UnitController));
 
             UnitMover unitMover;
-            unitMover = (UnitMover)(newPlayer.GetComponent(typeof(UnitMover)));
+            unitMover = (UnitMover)newPlayer.GetComponent(typeof(UnitMover));
 
             unitController.unitMesh.renderer.material = uniform;
 
@@ -166,10 +166,10 @@ public class TeamController : MonoBehaviour
                 // AI stats arrive packed in a Vector3: x is strength, y speed, z balance, each
                 // truncated to int.
                 Vector3 AIStats = settingsContainer.getAIStats(AIcounter);
-                unitMover.strength = ((int)AIStats.x);
-                unitMover.speed = ((int)AIStats.y);
-                unitMover.balance = ((int)AIStats.z);
-                unitController.setSize(((int)AIStats.x));
+                unitMover.strength = (int)AIStats.x;
+                unitMover.speed = (int)AIStats.y;
+                unitMover.balance = (int)AIStats.z;
+                unitController.setSize((int)AIStats.x);
             }
             // The counter advances even without settings, so AI indices keep matching slot order.
             AIcounter++;
@@ -188,13 +188,13 @@ public class TeamController : MonoBehaviour
         x = 0;
         for (; x < players.Length; x++)
         {
-            unitController2 = (UnitController)(players[x].GetComponent(typeof(UnitController)));
+            unitController2 = (UnitController)players[x].GetComponent(typeof(UnitController));
             Vector2 workingPosition;
             workingPosition = default(Vector2);
             // Each runner gets a random x between 0 and 50 and heads to y 100 for "Team1" or -100
             // otherwise; the carrier is left on its own course.
             workingPosition.x = UnityEngine.Random.value * 50;
-            if (((UnityEngine.Object)transform).name == "Team1")
+            if (transform.name == "Team1")
                 workingPosition.y = 100;
             else
                 workingPosition.y = -100;
@@ -222,19 +222,19 @@ public class TeamController : MonoBehaviour
         Vector3 workingPosition = currentFormation.position;
         workingPosition.z = z;
         currentFormation.position = workingPosition;
-        formationController = (ObjectFormation)(currentFormation.GetComponent(typeof(ObjectFormation)));
+        formationController = (ObjectFormation)currentFormation.GetComponent(typeof(ObjectFormation));
         count = 0;
         for (; count < formationController.positions.Length; count++)
         {
             // Indexes players by formation slot, so this relies on players having been spawned
             // from this same formation in the same order; a formation with more slots than players
             // would run past the array.
-            unitMover = (UnitMover)(players[count].GetComponent(typeof(UnitMover)));
+            unitMover = (UnitMover)players[count].GetComponent(typeof(UnitMover));
             unitMover.chaseTarget = null;
             unitMover.tackleTarget = null;
-            unitController = (UnitController)(players[count].GetComponent(typeof(UnitController)));
+            unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
             unitController.reset();
-            playerBody = (Rigidbody)(players[count].GetComponent(typeof(Rigidbody)));
+            playerBody = (Rigidbody)players[count].GetComponent(typeof(Rigidbody));
             // Bodies are made non-kinematic and stopped so leftover momentum from the last play
             // does not carry into the line-up.
             playerBody.isKinematic = false;
@@ -249,21 +249,21 @@ public class TeamController : MonoBehaviour
             rotation = default(float);
             // Facing is chosen by the team object's name: only an object named "Team1" faces 0
             // degrees, any other name faces 180.
-            if (((UnityEngine.Object)transform).name == "Team1")
+            if (transform.name == "Team1")
                 rotation = 0;
             else
                 rotation = 180;
             unitController.StartCoroutine(unitController.setRotation(rotation));
-            unitAnimator = (UnitAnimator)(players[count].GetComponent(typeof(UnitAnimator)));
+            unitAnimator = (UnitAnimator)players[count].GetComponent(typeof(UnitAnimator));
             unitAnimator.reset();
             if (RuntimeServices.EqualityOperator(formationController.positions[count].name, "Lineman") || RuntimeServices.EqualityOperator(formationController.positions[count].name, "Center"))
                 unitController.setStance();
             // Add player blocking get-set-go path
-            UnitPathController unitPathController = (UnitPathController)(players[count].GetComponent(typeof(UnitPathController)));
+            UnitPathController unitPathController = (UnitPathController)players[count].GetComponent(typeof(UnitPathController));
             unitPathController.clearPath();
             // Only slots carrying a PreSetPathController get a pre-set route; the others keep the
             // cleared path and no line is drawn.
-            ppc = (PreSetPathController)(formationController.positions[count].GetComponent(typeof(PreSetPathController)));
+            ppc = (PreSetPathController)formationController.positions[count].GetComponent(typeof(PreSetPathController));
             if (ppc)
             {
                 path = ppc.getPath();
@@ -281,7 +281,7 @@ public class TeamController : MonoBehaviour
     public virtual void hikeBall(Transform ball)
     {
         ObjectBall objectBall;
-        objectBall = (ObjectBall)(ball.GetComponent(typeof(ObjectBall)));
+        objectBall = (ObjectBall)ball.GetComponent(typeof(ObjectBall));
         // The snap goes to players[0], so the first formation slot must be the one that receives
         // the hike.
         objectBall.hiked(players[0]);
@@ -291,9 +291,9 @@ public class TeamController : MonoBehaviour
     public virtual void select(Transform selectedPlayer)
     {
         // Only for now for Team 1
-        if (!(((UnityEngine.Object)transform).name == "Team1"))
+        if (!(transform.name == "Team1"))
             return;
-        UnitController unitController = (UnitController)(selectedPlayer.GetComponent(typeof(UnitController)));
+        UnitController unitController = (UnitController)selectedPlayer.GetComponent(typeof(UnitController));
         // Handle receiver controls
         if (unitController.hasBall == true)
         {
@@ -304,7 +304,7 @@ public class TeamController : MonoBehaviour
             int count = 0;
             for (; count < players.Length; count++)
             {
-                unitController = (UnitController)(players[count].GetComponent(typeof(UnitController)));
+                unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
                 unitController.showReceiver();
             }
         }
@@ -314,10 +314,10 @@ public class TeamController : MonoBehaviour
             int count = 0;
             for (; count < players.Length; count++)
             {
-                unitController = (UnitController)(players[count].GetComponent(typeof(UnitController)));
+                unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
                 unitController.hideReceiver();
             }
-            unitController = (UnitController)(players[0].GetComponent(typeof(UnitController)));
+            unitController = (UnitController)players[0].GetComponent(typeof(UnitController));
             readyToPass = false;
         }
     }
@@ -330,7 +330,7 @@ public class TeamController : MonoBehaviour
         gameController.resumeTime();
         for (int count = 0; count < players.Length; count++)
         {
-            unitController = (UnitController)((players[count].GetComponent(typeof(UnitController))));
+            unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
             unitController.hideReceiver();
         }
         readyToPass = false;
@@ -348,7 +348,7 @@ public class TeamController : MonoBehaviour
             // (2.55 squared is about 6.5).
             if (!(distancePass >= 6.5f))
             {
-                unitController = (UnitController)(players[count].GetComponent(typeof(UnitController)));
+                unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
                 unitController.jump();
             }
         }

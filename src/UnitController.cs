@@ -70,7 +70,7 @@ public class UnitController : MonoBehaviour {
 	public virtual void  setSize ( int scale  )
 	{
 		//Expand the torso and head for camera friendlyness
-		float torsoFactor = 1f + ((float) scale * .07f);
+		float torsoFactor = 1f + scale * .07f;
 		
 		torsoTwist.localScale = new Vector3(torsoFactor, torsoFactor, torsoFactor);
 
@@ -80,7 +80,7 @@ public class UnitController : MonoBehaviour {
 			print("Cant find head!");
 		else
 		{
-			float headFactor = 1f - ((float) scale * .03f);		
+			float headFactor = 1f - scale * .03f;		
 			head.localScale = new Vector3(headFactor, headFactor, headFactor);
 		}
 	}

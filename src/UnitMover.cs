@@ -129,8 +129,8 @@ public class UnitMover : MonoBehaviour {
 	
 	}
 
-	public void setBaseSpeed(object newSpeed) {
-		baseSpeed = System.Convert.ToSingle(newSpeed);
+	public void setBaseSpeed(float newSpeed) {
+		baseSpeed = newSpeed;
 	}
 
 	public void tackle(Transform newTarget) {
@@ -160,7 +160,7 @@ public class UnitMover : MonoBehaviour {
 		}
 
 		rigidbody.isKinematic = true;
-		(transform.GetComponent(typeof(UnitController)) as UnitController).collisionOff();
+		((UnitController)transform.GetComponent(typeof(UnitController))).collisionOff();
 	}
 
 	public void deflectDirection(float amount) {
