@@ -26,21 +26,12 @@ public virtual void  Update (  )
 			Destroy(gameObject);
 	}else
 	{
-		var pos = shadowTarget.position.x;
-		var select = transform.position;
-		select.x = pos;
-		transform.position = select;
-		
+		var position = transform.position;
+		position.x = shadowTarget.position.x;
 		// Kept just above the ground to avoid z-fighting with the field.
-		var height = 0.01f;
-		var select1 = transform.position;
-		select1.y = height;
-		transform.position = select1;
-		
-		var pose = shadowTarget.position.z;
-		var select2 = transform.position;
-		select2.z = pose;
-		transform.position = select2;
+		position.y = 0.01f;
+		position.z = shadowTarget.position.z;
+		transform.position = position;
 	}
 }
 }

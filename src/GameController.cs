@@ -211,10 +211,10 @@ public class GameController : MonoBehaviour
 		// started.
 		yield return new WaitForSeconds(0.3f);
 		currentState = PlayState.Playing;
-		DefenseAI defenceAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
-		if ( defenceAI )
+		DefenseAI defenseAI = (DefenseAI)gameObject.GetComponent(typeof(DefenseAI));
+		if ( defenseAI )
 		{
-			defenceAI.StartCoroutine(defenceAI.startPlay());
+			defenseAI.StartCoroutine(defenseAI.startPlay());
 		}
 	}
 	
@@ -297,11 +297,8 @@ public class GameController : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		gameCamera.reset();
 		GameObject[] carePackages = GameObject.FindGameObjectsWithTag("CarePackage");
-		GameObject[] tempArray1 = carePackages;
-		int tempVar2 = 0;
-		for ( ; tempVar2 < tempArray1.Length; tempVar2++ )
+		foreach ( GameObject package in carePackages )
 		{
-			GameObject package = tempArray1[tempVar2];
 			((CarePackageControl)package.GetComponent(typeof(CarePackageControl))).killMe();
 		}
 		markerBallDown.hideMarker();
@@ -315,10 +312,9 @@ public class GameController : MonoBehaviour
 		// ball keeps the spot where the carrier was downed.
 		if ( (!ball.parent) )
 		{
-			float z = lineOfScrimmage;
-			Vector3 tempVar1 = ball.position;
-			tempVar1.z = z;
-			ball.position = tempVar1;
+			Vector3 ballPosition = ball.position;
+			ballPosition.z = lineOfScrimmage;
+			ball.position = ballPosition;
 		}
 		ballScript.reset(firstDown);
 		closeMenu();

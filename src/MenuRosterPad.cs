@@ -43,22 +43,18 @@ public class MenuRosterPad : MonoBehaviour
 		CapsuleCollider capsuleCollider = (CapsuleCollider)this.gameObject.AddComponent(typeof(CapsuleCollider));
 		capsuleCollider.radius = 8;
 		capsuleCollider.height = 28;
-		Vector3 vector = capsuleCollider.center;
-		vector.y = 8;
-		capsuleCollider.center = vector;
+		Vector3 center = capsuleCollider.center;
+		center.y = 8;
+		capsuleCollider.center = center;
 		// The "Pad" tag is what the menu router checks on tap to send the pad to its roster.
 		base.transform.tag = "Pad";
 		// Children Label/Name/Pos/Rank/Exp must exist under these exact names, or the Find calls
 		// return null and Start throws.
 		this.playerLabel = base.transform.Find("Label");
-		Transform transform = this.playerLabel.Find("Name");
-		this.playerName = (TextMesh)transform.GetComponent(typeof(TextMesh));
-		Transform transform2 = this.playerLabel.Find("Pos");
-		this.teamPosition = (TextMesh)transform2.GetComponent(typeof(TextMesh));
-		Transform transform3 = this.playerLabel.Find("Rank");
-		this.rank = (TextMesh)transform3.GetComponent(typeof(TextMesh));
-		Transform transform4 = this.playerLabel.Find("Exp");
-		this.exp = (TextMesh)transform4.GetComponent(typeof(TextMesh));
+		this.playerName = (TextMesh)this.playerLabel.Find("Name").GetComponent(typeof(TextMesh));
+		this.teamPosition = (TextMesh)this.playerLabel.Find("Pos").GetComponent(typeof(TextMesh));
+		this.rank = (TextMesh)this.playerLabel.Find("Rank").GetComponent(typeof(TextMesh));
+		this.exp = (TextMesh)this.playerLabel.Find("Exp").GetComponent(typeof(TextMesh));
 	}
 
 	public virtual void Update()
@@ -96,18 +92,18 @@ public class MenuRosterPad : MonoBehaviour
 		// fadeGoal is written to every label's alpha each frame; it tends to 0 while open and 1
 		// while closed.
 		playerLabel.renderer.material.color = new Color(fadeGoal, fadeGoal, fadeGoal, fadeGoal);
-		Color color = rank.renderer.material.color;
-		color.a = this.fadeGoal;
-		rank.renderer.material.color = color;
-		Color color4 = this.playerName.renderer.material.color;
-		color4.a = this.fadeGoal;
-		this.playerName.renderer.material.color = color4;
-		Color color7 = this.teamPosition.renderer.material.color;
-		color7.a = this.fadeGoal;
-		this.teamPosition.renderer.material.color = color7;
-		Color color10 = this.exp.renderer.material.color;
-		color10.a = this.fadeGoal;
-		this.exp.renderer.material.color = color10;
+		Color rankColor = rank.renderer.material.color;
+		rankColor.a = this.fadeGoal;
+		rank.renderer.material.color = rankColor;
+		Color nameColor = this.playerName.renderer.material.color;
+		nameColor.a = this.fadeGoal;
+		this.playerName.renderer.material.color = nameColor;
+		Color positionColor = this.teamPosition.renderer.material.color;
+		positionColor.a = this.fadeGoal;
+		this.teamPosition.renderer.material.color = positionColor;
+		Color expColor = this.exp.renderer.material.color;
+		expColor.a = this.fadeGoal;
+		this.exp.renderer.material.color = expColor;
 		base.transform.localPosition = Vector3.Lerp(base.transform.localPosition, posGoal, Time.deltaTime * 5);
 		// A newly parented model is drawn to the pad's origin over a few frames rather than
 		// snapped.

@@ -43,15 +43,15 @@ public class MenuUITouchControl : MonoBehaviour
 		if (((Application.platform == RuntimePlatform.OSXEditor) || (Application.platform == RuntimePlatform.OSXPlayer))) {
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit raycastHit = default(RaycastHit);
-			Vector2 vector = default(Vector2);
+			Vector2 touchDelta = default(Vector2);
 			// Horizontal mouse movement is doubled to make carousel drags feel faster.
-			vector.x = Input.GetAxis("Mouse X") * 2;
-			vector.y = Input.GetAxis("Mouse Y");
-			Vector3 vector2 = Input.mousePosition;
-			vector2.z = Camera.main.transform.position.z;
+			touchDelta.x = Input.GetAxis("Mouse X") * 2;
+			touchDelta.y = Input.GetAxis("Mouse Y");
+			Vector3 touchPosition = Input.mousePosition;
+			touchPosition.z = Camera.main.transform.position.z;
 			if (Input.GetMouseButtonDown(0)) {
 				// The press frame reports zero movement so the first drag call does not jump.
-				vector = Vector2.zero;
+				touchDelta = Vector2.zero;
 				this.touchDistance = Vector2.zero;
 				touchTime[0] = 0;
 				Physics.Raycast(ray, out raycastHit);
@@ -61,8 +61,8 @@ public class MenuUITouchControl : MonoBehaviour
 			}
 			if (Input.GetMouseButton(0)) {
 				Physics.Raycast(ray, out raycastHit);
-				this.uiManager.touchDrag(vector, this.touchDistance, vector2, raycastHit.transform, this.startTargets[0], 0);
-				this.touchDistance += vector;
+				this.uiManager.touchDrag(touchDelta, this.touchDistance, touchPosition, raycastHit.transform, this.startTargets[0], 0);
+				this.touchDistance += touchDelta;
 				touchTime[0] = touchTime[0] + this.deltaTime;
 				// A gesture fires once: the first swipe or long press disarms it, and a disarmed
 				// finger never reports a tap on release.
@@ -102,7 +102,7 @@ public class MenuUITouchControl : MonoBehaviour
 			}
 			if (Input.GetMouseButtonUp(0)) {
 				Physics.Raycast(ray, out raycastHit);
-				this.uiManager.touchUp(raycastHit.transform, this.startTargets[0], vector, 0);
+				this.uiManager.touchUp(raycastHit.transform, this.startTargets[0], touchDelta, 0);
 				this.startTargets[0] = null;
 				if (gestureArmed[0]) {
 					this.uiManager.tap(raycastHit.transform, 0);
@@ -118,11 +118,11 @@ public class MenuUITouchControl : MonoBehaviour
 				Ray ray = Camera.main.ScreenPointToRay(item.position);
 				RaycastHit raycastHit = default(RaycastHit);
 				// Touch movement is scaled to a quarter so it lands near the mouse axis units.
-				Vector2 vector = item.deltaPosition * 0.25f;
-				Vector3 vector2 = item.position;
-				vector2.z = Camera.main.transform.position.z;
+				Vector2 touchDelta = item.deltaPosition * 0.25f;
+				Vector3 touchPosition = item.position;
+				touchPosition.z = Camera.main.transform.position.z;
 				if (item.phase == TouchPhase.Began) {
-					vector = Vector2.zero;
+					touchDelta = Vector2.zero;
 					this.touchDistance = Vector2.zero;
 					// Touch distance is a single shared value, so with several fingers its readings
 					// mix; each finger keeps its own time.
@@ -136,8 +136,8 @@ public class MenuUITouchControl : MonoBehaviour
 				// frame.
 				if (touches.Length > 0) {
 					Physics.Raycast(ray, out raycastHit);
-					this.uiManager.touchDrag(vector, this.touchDistance, vector2, raycastHit.transform, this.startTargets[i], i);
-					this.touchDistance += vector;
+					this.uiManager.touchDrag(touchDelta, this.touchDistance, touchPosition, raycastHit.transform, this.startTargets[i], i);
+					this.touchDistance += touchDelta;
 					touchTime[i] = touchTime[i] + this.deltaTime;
 					if (gestureArmed[i]) {
 						if (!((this.touchDistance.x >= -5))) {
@@ -171,7 +171,7 @@ public class MenuUITouchControl : MonoBehaviour
 				}
 				if (item.phase == TouchPhase.Ended) {
 					Physics.Raycast(ray, out raycastHit);
-					this.uiManager.touchUp(raycastHit.transform, this.startTargets[i], vector, i);
+					this.uiManager.touchUp(raycastHit.transform, this.startTargets[i], touchDelta, i);
 					this.startTargets[i] = null;
 					if (gestureArmed[i]) {
 						this.uiManager.tap(raycastHit.transform, i);

@@ -56,21 +56,21 @@ public class ObjectBall : MonoBehaviour
 	public virtual void Update()
 	{
 		if (this.hikeTarget) {
-			Vector3 vector = this.hikeTarget.position;
-			vector.y = vector.y + 1;
-			base.transform.position = Vector3.MoveTowards(base.transform.position, vector, Time.deltaTime * 10);
+			Vector3 hikeGoal = this.hikeTarget.position;
+			hikeGoal.y = hikeGoal.y + 1;
+			base.transform.position = Vector3.MoveTowards(base.transform.position, hikeGoal, Time.deltaTime * 10);
 			// The squared distance under 0.1 counts as arrival, about 0.32 units, one unit above
 			// the receiver.
-			if (((base.transform.position - vector).sqrMagnitude < 0.1f)) {
+			if (((base.transform.position - hikeGoal).sqrMagnitude < 0.1f)) {
 				((UnitController)this.hikeTarget.GetComponent(typeof(UnitController))).grabBall(base.transform);
 				this.hikeTarget = null;
 			}
 		}
 		if ((this.intendedTarget && !(this.lockedOn))) {
-			float num = (this.intendedTarget.position - base.transform.position).sqrMagnitude;
+			float sqrDistance = (this.intendedTarget.position - base.transform.position).sqrMagnitude;
 			// Within about 7 units (squared 50) the pass locks onto the receiver, so defenders are
 			// told to block and the receiver readies once.
-			if ((num < 50)) {
+			if ((sqrDistance < 50)) {
 				this.lockedOn = true;
 				this.gameController.blockPass(this.intendedTarget);
 				UnitController unitController = (UnitController)this.intendedTarget.GetComponent(typeof(UnitController));
@@ -117,15 +117,14 @@ public class ObjectBall : MonoBehaviour
 		this.gameController.markerPassTarget.showMarker(throwTarget);
 		base.transform.parent = null;
 		this.rigidbody.isKinematic = false;
-		Vector3 vector = Util.BallisticVel(base.transform.position, throwTarget);
-		this.rigidbody.velocity = vector;
+		this.rigidbody.velocity = Util.BallisticVel(base.transform.position, throwTarget);
 		StartCoroutine(initBall());
 		this.intendedTarget = targetPlayer;
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		Transform transform = collision.gameObject.transform;
+		Transform hit = collision.gameObject.transform;
 		// Any hit clears the lock, so the receiver is released even on a drop.
 		this.lockedOn = false;
 		if (this.intendedTarget) {
@@ -133,7 +132,7 @@ public class ObjectBall : MonoBehaviour
 			((UnitController)this.intendedTarget.GetComponent(typeof(UnitController))).setLookAt(null);
 			this.intendedTarget = null;
 		}
-		if ((transform.tag == "Field")) {
+		if ((hit.tag == "Field")) {
 			if (ballLoose) {
 				print("looseBall");
 			} else {
@@ -141,22 +140,22 @@ public class ObjectBall : MonoBehaviour
 				this.gameController.StartCoroutine(this.gameController.incomplete());
 			}
 		}
-		if ((transform.tag == "Player")) {
+		if ((hit.tag == "Player")) {
 			// A hit on a player outside Team1 deflects the ball and leaves it loose in flight.
-			if ((transform.parent.name != "Team1")) {
+			if ((hit.parent.name != "Team1")) {
 				gameController.playSound("PassBlocked");
 				deflected = true;
 				return;
 			}
-			UnitController unitController = (UnitController)transform.GetComponent(typeof(UnitController));
-			UnitAnimator unitAnimator = (UnitAnimator)transform.GetComponent(typeof(UnitAnimator));
-			int test = unitController.getDistraction();
+			UnitController unitController = (UnitController)hit.GetComponent(typeof(UnitController));
+			UnitAnimator unitAnimator = (UnitAnimator)hit.GetComponent(typeof(UnitAnimator));
+			int distraction = unitController.getDistraction();
 			float chance = UnityEngine.Random.value;
 			// Distraction above 1 always misses; exactly 1 drops half the time.
-			if (test > 1) {
+			if (distraction > 1) {
 				unitAnimator.missAnim();
 				return;
-			} else if (test == 1) {
+			} else if (distraction == 1) {
 				if ((chance > 0.5f)) {
 					gameController.playSound("Dropped");
 					unitAnimator.missAnim();
@@ -169,7 +168,7 @@ public class ObjectBall : MonoBehaviour
 			unitController.grabBall(base.transform);
 			if (deflected) {
 				// A catch after a deflection earns 10 experience.
-				gameController.addExp(transform, 10);
+				gameController.addExp(hit, 10);
 			}
 			if ((!(ballLoose))) {
 				gameController.markPassComplete(base.transform.position);
@@ -191,12 +190,10 @@ public class ObjectBall : MonoBehaviour
 		ballCollision.enabled = false;
 		base.transform.parent = null;
 		this.rigidbody.isKinematic = true;
-		Vector3 vector = base.transform.position;
-		vector.x = 0;
-		base.transform.position = vector;
-		Vector3 vector3 = base.transform.position;
-		vector3.y = 0.2f;
-		base.transform.position = vector3;
+		Vector3 position = base.transform.position;
+		position.x = 0;
+		position.y = 0.2f;
+		base.transform.position = position;
 		intendedTarget = null;
 		deflected = false;
 	}

@@ -60,12 +60,11 @@ public class ObjectCarrierMarker : MonoBehaviour
 		base.transform.localPosition = new Vector3(0, 1, 0);
 		// The 0.01 keeps float error from dropping an exact multiple of ten, so 30 experience
 		// shows Rank 3.
-		float num = totalExp / 10f + 0.01f;
-		int num2 = Mathf.FloorToInt(num);
+		int rank = Mathf.FloorToInt(totalExp / 10f + 0.01f);
 		playerName_Right.text = player.name;
 		playerName_Left.text = player.name;
-		PlayerPosition_Right.text = ("Rank " + num2);
-		PlayerPosition_Left.text = ("Rank " + num2);
+		PlayerPosition_Right.text = ("Rank " + rank);
+		PlayerPosition_Left.text = ("Rank " + rank);
 	}
 
 	public virtual void hideMarker()

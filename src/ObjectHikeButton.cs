@@ -55,25 +55,21 @@ public class ObjectHikeButton : MonoBehaviour {
 			if(textFieldSize.localPosition.x < -3){
 				textFade = Mathf.Lerp(textFade,1,deltaTime*5);
 				
-				float fader = textFade;
-				Color copy = downs.renderer.material.color;
-				copy.a = fader;
-				downs.renderer.material.color = copy;
+				Color downsColor = downs.renderer.material.color;
+				downsColor.a = textFade;
+				downs.renderer.material.color = downsColor;
 				
-				float fader1 = textFade;
-				Color copy1 = downLabel.renderer.material.color;
-				copy1.a = fader1;
-				downLabel.renderer.material.color = copy1;
+				Color downLabelColor = downLabel.renderer.material.color;
+				downLabelColor.a = textFade;
+				downLabel.renderer.material.color = downLabelColor;
 				
-				float fader2 = textFade;
-				Color copy2 = yardsToGo.renderer.material.color;
-				copy2.a = fader2;
-				yardsToGo.renderer.material.color = copy2;
+				Color yardsToGoColor = yardsToGo.renderer.material.color;
+				yardsToGoColor.a = textFade;
+				yardsToGo.renderer.material.color = yardsToGoColor;
 				
-				float fader3 = textFade;
-				Color copy3 = yardLabel.renderer.material.color;
-				copy3.a = fader3;
-				yardLabel.renderer.material.color = copy3;
+				Color yardLabelColor = yardLabel.renderer.material.color;
+				yardLabelColor.a = textFade;
+				yardLabel.renderer.material.color = yardLabelColor;
 			}			
 		}
 		else{
@@ -93,25 +89,21 @@ public class ObjectHikeButton : MonoBehaviour {
 			
 			textFade = Mathf.Lerp(textFade,0,deltaTime*5);
 			
-			float fader02 = textFade;
-			Color copy1 = downs.renderer.material.color;
-			copy1.a = fader02;
-			downs.renderer.material.color = copy1;
+			Color downsColor = downs.renderer.material.color;
+			downsColor.a = textFade;
+			downs.renderer.material.color = downsColor;
 			
-			float fader12 = textFade;
-			Color copy12 = downLabel.renderer.material.color;
-			copy12.a = fader12;
-			downLabel.renderer.material.color = copy12;
+			Color downLabelColor = downLabel.renderer.material.color;
+			downLabelColor.a = textFade;
+			downLabel.renderer.material.color = downLabelColor;
 			
-			float fader21 = textFade;
-			Color copy2 = yardsToGo.renderer.material.color;
-			copy2.a = fader21;
-			yardsToGo.renderer.material.color = copy2;
+			Color yardsToGoColor = yardsToGo.renderer.material.color;
+			yardsToGoColor.a = textFade;
+			yardsToGo.renderer.material.color = yardsToGoColor;
 			
-			float fader31 = textFade;
-			Color copy31 = yardLabel.renderer.material.color;
-			copy31.a = fader31;
-			yardLabel.renderer.material.color = copy31;
+			Color yardLabelColor = yardLabel.renderer.material.color;
+			yardLabelColor.a = textFade;
+			yardLabel.renderer.material.color = yardLabelColor;
 			
 			// Once shrunk below 0.2, the button is parked at x 500 off the field; showMarker
 			// brings it back.

@@ -49,8 +49,7 @@ public class TeamController : MonoBehaviour
             bool allReady = true;
             for (int x = 0; x < players.Length; x++)
             {
-                UnitController uc = null;
-                uc = (UnitController)players[x].GetComponent(typeof(UnitController));
+                UnitController uc = (UnitController)players[x].GetComponent(typeof(UnitController));
                 if (uc.liningUp == true)
                     allReady = false;
             }
@@ -65,15 +64,13 @@ public class TeamController : MonoBehaviour
     // Spawn players and set ready line up
     public virtual void generateOffense()
     {
-        Transform[] formatt = ((ObjectFormation)currentFormation.GetComponent(typeof(ObjectFormation))).getFormation();
+        Transform[] formation = ((ObjectFormation)currentFormation.GetComponent(typeof(ObjectFormation))).getFormation();
         UnityScript.Lang.Array newPlayers = new UnityScript.Lang.Array();
-        for (int x = 0; x < formatt.Length; x++)
+        for (int x = 0; x < formation.Length; x++)
         {
-            GameObject newPlayer;
-            newPlayer = (GameObject)UnityEngine.Object.Instantiate(playerPrefab, formatt[x].position, formatt[x].rotation);
+            GameObject newPlayer = (GameObject)UnityEngine.Object.Instantiate(playerPrefab, formation[x].position, formation[x].rotation);
             newPlayer.transform.parent = transform;
-            UnitController unitController;
-            unitController = (UnitController)newPlayer.GetComponent(typeof(UnitController));
+            UnitController unitController = (UnitController)newPlayer.GetComponent(typeof(UnitController));
             // Offensive names and stats come from saved data keyed by the slot index, so slot x
             // always maps to saved player x.
             newPlayer.name = GameLoadSave.getName(x);
@@ -81,15 +78,14 @@ public class TeamController : MonoBehaviour
             unitController.unitMesh.renderer.material = uniform;
 
             // Load settings
-            UnitMover unitMover;
-            unitMover = (UnitMover)newPlayer.GetComponent(typeof(UnitMover));
+            UnitMover unitMover = (UnitMover)newPlayer.GetComponent(typeof(UnitMover));
             unitMover.strength = GameLoadSave.getStrength(unitController.playerId);
             unitMover.speed = GameLoadSave.getSpeed(unitController.playerId);
             unitMover.balance = GameLoadSave.getBalance(unitController.playerId);
             // Player size follows strength, so it is set after the stats are loaded.
             unitController.setSize(unitMover.strength);
 
-            string name = formatt[x].name;
+            string name = formation[x].name;
             if (RuntimeServices.EqualityOperator(name, "Lineman"))
                 unitController.playerType = PlayerType.Lineman;
             else if (RuntimeServices.EqualityOperator(name, "Center"))
@@ -112,7 +108,7 @@ public class TeamController : MonoBehaviour
                 // An unknown slot name still spawns a player, treated as a lineman, and logs the
                 // name.
                 unitController.playerType = PlayerType.Lineman;
-                print("Error: Back Type!" + formatt[x].name);
+                print("Error: Back Type!" + formation[x].name);
             }
             newPlayers.Add(newPlayer.transform);
         }
@@ -121,23 +117,20 @@ public class TeamController : MonoBehaviour
 
     public virtual void generateDefense()
     {
-        Transform[] formatt = ((ObjectFormation)currentFormation.GetComponent(typeof(ObjectFormation))).getFormation();
+        Transform[] formation = ((ObjectFormation)currentFormation.GetComponent(typeof(ObjectFormation))).getFormation();
         UnityScript.Lang.Array newPlayers = new UnityScript.Lang.Array();
         int AIcounter = 0;
-        foreach (Transform position in formatt)
+        foreach (Transform position in formation)
         {
-            GameObject newPlayer;
-            newPlayer = (GameObject)UnityEngine.Object.Instantiate(playerPrefab, position.position, position.rotation);
+            GameObject newPlayer = (GameObject)UnityEngine.Object.Instantiate(playerPrefab, position.position, position.rotation);
             newPlayer.transform.parent = transform;
             // Defensive players first take the slot name, which the AI name below replaces when
             // settings exist.
             newPlayer.transform.name = position.name;
 
-            UnitController unitController;
-            unitController = (UnitController)newPlayer.GetComponent(typeof(UnitController));
+            UnitController unitController = (UnitController)newPlayer.GetComponent(typeof(UnitController));
 
-            UnitMover unitMover;
-            unitMover = (UnitMover)newPlayer.GetComponent(typeof(UnitMover));
+            UnitMover unitMover = (UnitMover)newPlayer.GetComponent(typeof(UnitMover));
 
             unitController.unitMesh.renderer.material = uniform;
 
@@ -182,15 +175,10 @@ public class TeamController : MonoBehaviour
 
     public virtual void endZoneRun()
     {
-        int x;
-        x = 0;
-        UnitController unitController2 = null;
-        x = 0;
-        for (; x < players.Length; x++)
+        for (int x = 0; x < players.Length; x++)
         {
-            unitController2 = (UnitController)players[x].GetComponent(typeof(UnitController));
-            Vector2 workingPosition;
-            workingPosition = default(Vector2);
+            UnitController unitController = (UnitController)players[x].GetComponent(typeof(UnitController));
+            Vector2 workingPosition = default(Vector2);
             // Each runner gets a random x between 0 and 50 and heads to y 100 for "Team1" or -100
             // otherwise; the carrier is left on its own course.
             workingPosition.x = UnityEngine.Random.value * 50;
@@ -198,9 +186,9 @@ public class TeamController : MonoBehaviour
                 workingPosition.y = 100;
             else
                 workingPosition.y = -100;
-            if (!unitController2.hasBall)
+            if (!unitController.hasBall)
             {
-                unitController2.gotoPosition(workingPosition);
+                unitController.gotoPosition(workingPosition);
             }
         }
     }
@@ -218,13 +206,11 @@ public class TeamController : MonoBehaviour
         Vector2[] path;
         // The whole formation is slid to the ball's current z so the next play lines up at the
         // spot; x stays where the formation was placed.
-        float z = gameController.ball.position.z;
         Vector3 workingPosition = currentFormation.position;
-        workingPosition.z = z;
+        workingPosition.z = gameController.ball.position.z;
         currentFormation.position = workingPosition;
         formationController = (ObjectFormation)currentFormation.GetComponent(typeof(ObjectFormation));
-        count = 0;
-        for (; count < formationController.positions.Length; count++)
+        for (count = 0; count < formationController.positions.Length; count++)
         {
             // Indexes players by formation slot, so this relies on players having been spawned
             // from this same formation in the same order; a formation with more slots than players
@@ -246,7 +232,6 @@ public class TeamController : MonoBehaviour
             playerPosition.y = 0.1f;
             playerPosition.z = formationController.positions[count].position.z;
             players[count].position = playerPosition;
-            rotation = default(float);
             // Facing is chosen by the team object's name: only an object named "Team1" faces 0
             // degrees, any other name faces 180.
             if (transform.name == "Team1")
@@ -280,8 +265,7 @@ public class TeamController : MonoBehaviour
 
     public virtual void hikeBall(Transform ball)
     {
-        ObjectBall objectBall;
-        objectBall = (ObjectBall)ball.GetComponent(typeof(ObjectBall));
+        ObjectBall objectBall = (ObjectBall)ball.GetComponent(typeof(ObjectBall));
         // The snap goes to players[0], so the first formation slot must be the one that receives
         // the hike.
         objectBall.hiked(players[0]);
@@ -301,8 +285,7 @@ public class TeamController : MonoBehaviour
             // non-carrier is selected.
             readyToPass = true;
             gameController.pauseTime();
-            int count = 0;
-            for (; count < players.Length; count++)
+            for (int count = 0; count < players.Length; count++)
             {
                 unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
                 unitController.showReceiver();
@@ -311,8 +294,7 @@ public class TeamController : MonoBehaviour
         else if (readyToPass == true)
         {
             gameController.resumeTime();
-            int count = 0;
-            for (; count < players.Length; count++)
+            for (int count = 0; count < players.Length; count++)
             {
                 unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
                 unitController.hideReceiver();
@@ -342,8 +324,7 @@ public class TeamController : MonoBehaviour
         UnitController unitController = null;
         for (int count = 0; count < players.Length; count++)
         {
-            float distancePass;
-            distancePass = (passer.position - players[count].position).sqrMagnitude;
+            float distancePass = (passer.position - players[count].position).sqrMagnitude;
             // Compares squared distance, so players within about 2.55 units of the passer jump
             // (2.55 squared is about 6.5).
             if (!(distancePass >= 6.5f))

@@ -42,9 +42,9 @@ public class UITouchControl : MonoBehaviour
 			Ray ray = Camera.main.ScreenPointToRay(item.position);
 			RaycastHit raycastHit = default(RaycastHit);
 			// Touch movement is scaled to a quarter, as in the menu's touch control.
-			Vector2 vector = item.deltaPosition * 0.25f;
+			Vector2 touchDelta = item.deltaPosition * 0.25f;
 			if (item.phase == TouchPhase.Began) {
-				vector = Vector2.zero;
+				touchDelta = Vector2.zero;
 				this.touchDistance = Vector2.zero;
 				touchTime[i] = 0;
 				Physics.Raycast(ray, out raycastHit);
@@ -53,8 +53,8 @@ public class UITouchControl : MonoBehaviour
 				gestureArmed[i] = true;
 			}
 			Physics.Raycast(ray, out raycastHit);
-			this.uiManager.touchDrag(vector, this.touchDistance, item.position, raycastHit.transform, this.startTargets[i], i);
-			this.touchDistance += vector;
+			this.uiManager.touchDrag(touchDelta, this.touchDistance, item.position, raycastHit.transform, this.startTargets[i], i);
+			this.touchDistance += touchDelta;
 			touchTime[i] = touchTime[i] + this.deltaTime;
 			// Movement past 5 units either way on an axis, or a press longer than tapTime, is no
 			// longer a tap.
