@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 // Handles the team of a player or an enemy AI
 [System.Serializable]
@@ -86,22 +85,22 @@ public class TeamController : MonoBehaviour
             unitController.setSize(unitMover.strength);
 
             string name = formation[x].name;
-            if (RuntimeServices.EqualityOperator(name, "Lineman"))
+            if (name == "Lineman")
                 unitController.playerType = PlayerType.Lineman;
-            else if (RuntimeServices.EqualityOperator(name, "Center"))
+            else if (name == "Center")
                 unitController.playerType = PlayerType.Center;
-            else if (RuntimeServices.EqualityOperator(name, "Quarterback"))
+            else if (name == "Quarterback")
             {
                 unitController.playerType = PlayerType.Quarterback;
                 // Only the slot named "Quarterback" is wired to pass control; a formation without
                 // one leaves passing unconnected.
                 gameController.connectPassControl(newPlayer.transform);
             }
-            else if (RuntimeServices.EqualityOperator(name, "Runningback"))
+            else if (name == "Runningback")
                 unitController.playerType = PlayerType.Runningback;
-            else if (RuntimeServices.EqualityOperator(name, "TightEnd"))
+            else if (name == "TightEnd")
                 unitController.playerType = PlayerType.TightEnd;
-            else if (RuntimeServices.EqualityOperator(name, "WideReceiver"))
+            else if (name == "WideReceiver")
                 unitController.playerType = PlayerType.WideReceiver;
             else
             {
@@ -135,15 +134,15 @@ public class TeamController : MonoBehaviour
             unitController.unitMesh.renderer.material = uniform;
 
             string name = position.name;
-            if (RuntimeServices.EqualityOperator(name, "Lineman"))
+            if (name == "Lineman")
                 unitController.playerType = PlayerType.Lineman;
-            else if (RuntimeServices.EqualityOperator(name, "Cornerback"))
+            else if (name == "Cornerback")
                 unitController.playerType = PlayerType.Cornerback;
-            else if (RuntimeServices.EqualityOperator(name, "Linebacker"))
+            else if (name == "Linebacker")
                 unitController.playerType = PlayerType.Linebacker;
-            else if (RuntimeServices.EqualityOperator(name, "MiddleLinebacker"))
+            else if (name == "MiddleLinebacker")
                 unitController.playerType = PlayerType.MiddleLinebacker;
-            else if (RuntimeServices.EqualityOperator(name, "Safety"))
+            else if (name == "Safety")
                 unitController.playerType = PlayerType.Safety;
             else
             {
@@ -241,7 +240,7 @@ public class TeamController : MonoBehaviour
             unitController.StartCoroutine(unitController.setRotation(rotation));
             unitAnimator = (UnitAnimator)players[count].GetComponent(typeof(UnitAnimator));
             unitAnimator.reset();
-            if (RuntimeServices.EqualityOperator(formationController.positions[count].name, "Lineman") || RuntimeServices.EqualityOperator(formationController.positions[count].name, "Center"))
+            if (formationController.positions[count].name == "Lineman" || formationController.positions[count].name == "Center")
                 unitController.setStance();
             // Add player blocking get-set-go path
             UnitPathController unitPathController = (UnitPathController)players[count].GetComponent(typeof(UnitPathController));
