@@ -24,7 +24,7 @@ public class GameClock : MonoBehaviour
 public virtual void  Update (  )
 {
 	//Set up a clock to deduct from this.
-	if(!(timeLeft <= 0))
+	if(timeLeft > 0)
 	if(clockOn)timeLeft -= Time.deltaTime;
 	// Fraction of time remaining, 1 when full and 0 when expired.
 	var realTime = (timeLeft)/maxTime;
@@ -37,7 +37,7 @@ public virtual void  Update (  )
 	
 	// Above half the colour goes yellow to green, below half red to yellow, e.g. 0.75 is midway
 	// yellow-green.
-	if(!(realTime <= 0.5))
+	if(realTime > 0.5)
 	newColor = Color.Lerp(Color.yellow,Color.green,((realTime - 0.5f)*2));
 	else
 	newColor = Color.Lerp(Color.red,Color.yellow, realTime*2);

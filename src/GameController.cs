@@ -46,7 +46,7 @@ public class GameController : MonoBehaviour
 	{
 		nextPlayReady = false;
 		timeController = (GameTimeControl)GameObject.Find("GameController").GetComponent(typeof(GameTimeControl));
-		if ( (!timeController) )
+		if ( !timeController )
 		{
 			print("Add a Time_Control to GameController Object");
 		}
@@ -84,7 +84,7 @@ public class GameController : MonoBehaviour
 	{
 		// Without settings the clock is 10 and the line of scrimmage is 0, but firstDown is not
 		// set here.
-		if ( (!gameSettings) )
+		if ( !gameSettings )
 		{
 			gameClock.setClock(10);
 			lineOfScrimmage = 0;
@@ -120,7 +120,7 @@ public class GameController : MonoBehaviour
 	
 	public virtual IEnumerator incomplete (  )
 	{
-		if ( (currentState==PlayState.PlayOver) )
+		if ( currentState==PlayState.PlayOver )
 		{
 			yield break;
 		}
@@ -202,7 +202,7 @@ public class GameController : MonoBehaviour
 		// The clock and hike sound start before the state check, so a hike outside Ready still
 		// starts the clock.
 		playSound("Hike");
-		if ( (currentState!=PlayState.Ready) )
+		if ( currentState!=PlayState.Ready )
 		{
 			yield break;
 		}
@@ -310,7 +310,7 @@ public class GameController : MonoBehaviour
 		ObjectBall ballScript = (ObjectBall)ball.GetComponent(typeof(ObjectBall));
 		// Only a loose ball, one with no parent, is moved back to the line of scrimmage. A carried
 		// ball keeps the spot where the carrier was downed.
-		if ( (!ball.parent) )
+		if ( !ball.parent )
 		{
 			Vector3 ballPosition = ball.position;
 			ballPosition.z = lineOfScrimmage;
@@ -406,7 +406,7 @@ public class GameController : MonoBehaviour
 	
 	public virtual void addExp ( Transform player, int amount )
 	{
-		if ( (!player) )
+		if ( !player )
 		{
 			print("Can't Add EXP to nooone");
 		}

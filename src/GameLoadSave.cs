@@ -18,15 +18,15 @@ public class GameLoadSave : MonoBehaviour {
 	public static string getName(int playerId) {
 
 		string name = null;
-		if (PreviewLabs.PlayerPrefs.HasKey(("Player" + playerId))) { // If player exists, load it
-			string data = PreviewLabs.PlayerPrefs.GetString(("Player" + playerId));
+		if (PreviewLabs.PlayerPrefs.HasKey("Player" + playerId)) { // If player exists, load it
+			string data = PreviewLabs.PlayerPrefs.GetString("Player" + playerId);
 			// A name containing a comma would split into extra fields and shift every stat after
 			// it.
 			string[] parsed = data.Split(char.Parse(","));
 			name = parsed[0];
 		} 
 		else { // If player doesn't exist, create a basic one..
-			print((("Player not found, creating one")));
+			print("Player not found, creating one");
 			switch (playerId) {
 				case 0:
 					name = "Billy";
@@ -66,11 +66,11 @@ public class GameLoadSave : MonoBehaviour {
 					break;
 				default		:
 					name = "Deadman";
-					print(("Error: No name"));
+					print("Error: No name");
 					break;
 			}
 			// Creating the record here means later getters and setters find the key for this id.
-			PreviewLabs.PlayerPrefs.SetString(("Player" + playerId), name + ",0,0,0,0"); // Loaded as a string (because arbitrary), split with ',' as delimiter
+			PreviewLabs.PlayerPrefs.SetString("Player" + playerId, name + ",0,0,0,0"); // Loaded as a string (because arbitrary), split with ',' as delimiter
 		}
 		return name;
 	}
@@ -244,11 +244,11 @@ public class GameLoadSave : MonoBehaviour {
 	/// A missing level is stored as -1 so it exists afterwards, and -1 is returned.
 	/// </summary>
 	public static int getStars(int levelId) {
-		if (PreviewLabs.PlayerPrefs.HasKey(("Level" + levelId))) {
-			int n = PreviewLabs.PlayerPrefs.GetInt(("Level" + levelId));
+		if (PreviewLabs.PlayerPrefs.HasKey("Level" + levelId)) {
+			int n = PreviewLabs.PlayerPrefs.GetInt("Level" + levelId);
             return n;
 		} else {
-			PreviewLabs.PlayerPrefs.SetInt(("Level" + levelId), -1);
+			PreviewLabs.PlayerPrefs.SetInt("Level" + levelId, -1);
 			Debug.Log("Error: no level found");
             return -1;
 		}
@@ -258,10 +258,10 @@ public class GameLoadSave : MonoBehaviour {
 	/// Always writes the count; the branch only decides whether to log.
 	/// </summary>
 	public static void setStars(int levelId, int newCount) {
-		if (PreviewLabs.PlayerPrefs.HasKey(("Level" + levelId)) ) {
-			PreviewLabs.PlayerPrefs.SetInt(("Level" + levelId), newCount);
+		if (PreviewLabs.PlayerPrefs.HasKey("Level" + levelId) ) {
+			PreviewLabs.PlayerPrefs.SetInt("Level" + levelId, newCount);
 		} else {
-			PreviewLabs.PlayerPrefs.SetInt(("Level" + levelId), newCount);
+			PreviewLabs.PlayerPrefs.SetInt("Level" + levelId, newCount);
 			Debug.Log("Error: no level found");
 		}
 	}

@@ -61,7 +61,7 @@ public class MenuRosterPad : MonoBehaviour
 	{
 		// flashTimer runs from 0 to 1 once a second and drives the green-to-white rank pulse.
 		flashTimer += Time.deltaTime;
-		if ((flashTimer > 1)) {
+		if (flashTimer > 1) {
 			flashTimer = 0;
 		}
 		if (opened) {
@@ -70,7 +70,7 @@ public class MenuRosterPad : MonoBehaviour
 			if (openInfoBox) {
 				// The info box opens only when the pad is within 10 units below the open height,
 				// so it appears once the slide is mostly done and fires only once per open().
-				if ((base.transform.localPosition.y > this.openGoal.y - 10)) {
+				if (base.transform.localPosition.y > this.openGoal.y - 10) {
 					openInfoBox = false;
 					infoBox.StartCoroutine(infoBox.open(playerId, base.transform.name));
 				}
@@ -142,9 +142,9 @@ public class MenuRosterPad : MonoBehaviour
 
 	public virtual void setRank(int newExp)
 	{
-		this.exp.text = (newExp + string.Empty);
+		this.exp.text = newExp + string.Empty;
 		// Rank is experience divided by ten with integer division, so 47 experience shows rank 4.
-		this.rank.text = (Mathf.Floor((newExp / 10)) + string.Empty);
+		this.rank.text = Mathf.Floor(newExp / 10) + string.Empty;
 	}
 
 	public virtual void open()

@@ -40,7 +40,7 @@ public class MenuUITouchControl : MonoBehaviour
 		this.lastTime = Time.realtimeSinceStartup;
 		// Only macOS editor and player read the mouse; every other platform, the Windows editor
 		// included, reads touches.
-		if (((Application.platform == RuntimePlatform.OSXEditor) || (Application.platform == RuntimePlatform.OSXPlayer))) {
+		if ((Application.platform == RuntimePlatform.OSXEditor) || (Application.platform == RuntimePlatform.OSXPlayer)) {
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit raycastHit = default(RaycastHit);
 			Vector2 touchDelta = default(Vector2);
@@ -69,26 +69,26 @@ public class MenuUITouchControl : MonoBehaviour
 				if (gestureArmed[0]) {
 					// Swipes trigger when accumulated movement passes 5 units either way on an
 					// axis.
-					if (!((this.touchDistance.x >= -5))) {
+					if (this.touchDistance.x < -5) {
 						this.uiManager.swipeLeft(this.startTargets[0], raycastHit.transform, 0);
 						gestureArmed[0] = false;
 					}
-					if (!((this.touchDistance.x <= 5))) {
+					if (this.touchDistance.x > 5) {
 						this.uiManager.swipeRight(this.startTargets[0], raycastHit.transform, 0);
 						gestureArmed[0] = false;
 					}
-					if (!((this.touchDistance.y >= -5))) {
+					if (this.touchDistance.y < -5) {
 						this.uiManager.swipeDown(this.startTargets[0], raycastHit.transform, 0);
 						gestureArmed[0] = false;
 					}
-					if (!((this.touchDistance.y <= 5))) {
+					if (this.touchDistance.y > 5) {
 						this.uiManager.swipeUp(this.startTargets[0], raycastHit.transform, 0);
 						gestureArmed[0] = false;
 					}
 					// Past tapTime, a finger still on its start object with x+y movement under 3
 					// counts as a long press on it; otherwise a long press with null.
-					if (!((this.touchTime[0] <= this.tapTime))) {
-						if (((this.startTargets[0] == raycastHit.transform) && !((this.touchDistance.x + this.touchDistance.y >= 3)))) {
+					if (this.touchTime[0] > this.tapTime) {
+						if ((this.startTargets[0] == raycastHit.transform) && this.touchDistance.x + this.touchDistance.y < 3) {
 							this.uiManager.longTouched(this.startTargets[0]);
 							gestureArmed[0] = false;
 						}
@@ -140,24 +140,24 @@ public class MenuUITouchControl : MonoBehaviour
 					this.touchDistance += touchDelta;
 					touchTime[i] = touchTime[i] + this.deltaTime;
 					if (gestureArmed[i]) {
-						if (!((this.touchDistance.x >= -5))) {
+						if (this.touchDistance.x < -5) {
 							this.uiManager.swipeLeft(this.startTargets[i], raycastHit.transform, i);
 							gestureArmed[i] = false;
 						}
-						if (!((this.touchDistance.x <= 5))) {
+						if (this.touchDistance.x > 5) {
 							this.uiManager.swipeRight(this.startTargets[i], raycastHit.transform, i);
 							gestureArmed[i] = false;
 						}
-						if (!((this.touchDistance.y >= -5))) {
+						if (this.touchDistance.y < -5) {
 							this.uiManager.swipeDown(this.startTargets[i], raycastHit.transform, i);
 							gestureArmed[i] = false;
 						}
-						if (!((this.touchDistance.y <= 5))) {
+						if (this.touchDistance.y > 5) {
 							this.uiManager.swipeUp(this.startTargets[i], raycastHit.transform, i);
 							gestureArmed[i] = false;
 						}
-						if (!((this.touchTime[i] <= this.tapTime))) {
-							if (((this.startTargets[i] == raycastHit.transform) && !((this.touchDistance.x + this.touchDistance.y >= 3)))) {
+						if (this.touchTime[i] > this.tapTime) {
+							if ((this.startTargets[i] == raycastHit.transform) && this.touchDistance.x + this.touchDistance.y < 3) {
 								this.uiManager.longTouched(this.startTargets[i]);
 								gestureArmed[i] = false;
 							}
@@ -183,7 +183,7 @@ public class MenuUITouchControl : MonoBehaviour
 			this.uiManager.backPressed();
 		}
 		// The A key stands in for the menu key when testing on a keyboard.
-		if ((Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.Menu))) {
+		if (Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.Menu)) {
 			this.uiManager.menuPressed();
 		}
 	}

@@ -61,16 +61,16 @@ public class ObjectBall : MonoBehaviour
 			base.transform.position = Vector3.MoveTowards(base.transform.position, hikeGoal, Time.deltaTime * 10);
 			// The squared distance under 0.1 counts as arrival, about 0.32 units, one unit above
 			// the receiver.
-			if (((base.transform.position - hikeGoal).sqrMagnitude < 0.1f)) {
+			if ((base.transform.position - hikeGoal).sqrMagnitude < 0.1f) {
 				((UnitController)this.hikeTarget.GetComponent(typeof(UnitController))).grabBall(base.transform);
 				this.hikeTarget = null;
 			}
 		}
-		if ((this.intendedTarget && !(this.lockedOn))) {
+		if (this.intendedTarget && !this.lockedOn) {
 			float sqrDistance = (this.intendedTarget.position - base.transform.position).sqrMagnitude;
 			// Within about 7 units (squared 50) the pass locks onto the receiver, so defenders are
 			// told to block and the receiver readies once.
-			if ((sqrDistance < 50)) {
+			if (sqrDistance < 50) {
 				this.lockedOn = true;
 				this.gameController.blockPass(this.intendedTarget);
 				UnitController unitController = (UnitController)this.intendedTarget.GetComponent(typeof(UnitController));
@@ -78,13 +78,13 @@ public class ObjectBall : MonoBehaviour
 			}
 		}
 		// Yardage checks run only while a parented ball is being carried in play.
-		if ((this.gameController.currentState == PlayState.Playing && base.transform.parent)) {
+		if (this.gameController.currentState == PlayState.Playing && base.transform.parent) {
 			if (this.firstReady) {
-				if (!((base.transform.position.z <= this.nextFirst))) {
+				if (base.transform.position.z > this.nextFirst) {
 					this.firstReady = false;
 					// Past z 50 the touchdown call follows, so the first-down sound is skipped
 					// there.
-					if (!((base.transform.position.z >= 50))) {
+					if (base.transform.position.z < 50) {
 						gameController.playSound("FirstDown");
 					}
 					this.gameController.markFirstDown(base.transform.position);
@@ -92,12 +92,12 @@ public class ObjectBall : MonoBehaviour
 				}
 			}
 			// The touchDown flag makes scoring fire once until reset().
-			if ((!((base.transform.position.z <= 50)) && !(touchDown))) {
+			if (base.transform.position.z > 50 && !touchDown) {
 			this.gameController.StartCoroutine(this.gameController.touchDown(base.transform.position));
 			Transform ballCarrier = team1Controller.getBallCarrier();
 			UnitController unitController = (UnitController)ballCarrier.GetComponent(typeof(UnitController));
 			// Quarterbacks who run it in get 20 experience, anyone else 5.
-			if ((unitController.playerType == PlayerType.Quarterback)) {
+			if (unitController.playerType == PlayerType.Quarterback) {
 				gameController.addExp(team1Controller.getBallCarrier(), 20);
 			} else {
 				gameController.addExp(team1Controller.getBallCarrier(), 5);
@@ -132,7 +132,7 @@ public class ObjectBall : MonoBehaviour
 			((UnitController)this.intendedTarget.GetComponent(typeof(UnitController))).setLookAt(null);
 			this.intendedTarget = null;
 		}
-		if ((hit.tag == "Field")) {
+		if (hit.tag == "Field") {
 			if (ballLoose) {
 				print("looseBall");
 			} else {
@@ -140,9 +140,9 @@ public class ObjectBall : MonoBehaviour
 				this.gameController.StartCoroutine(this.gameController.incomplete());
 			}
 		}
-		if ((hit.tag == "Player")) {
+		if (hit.tag == "Player") {
 			// A hit on a player outside Team1 deflects the ball and leaves it loose in flight.
-			if ((hit.parent.name != "Team1")) {
+			if (hit.parent.name != "Team1") {
 				gameController.playSound("PassBlocked");
 				deflected = true;
 				return;
@@ -156,7 +156,7 @@ public class ObjectBall : MonoBehaviour
 				unitAnimator.missAnim();
 				return;
 			} else if (distraction == 1) {
-				if ((chance > 0.5f)) {
+				if (chance > 0.5f) {
 					gameController.playSound("Dropped");
 					unitAnimator.missAnim();
 					return;
@@ -170,7 +170,7 @@ public class ObjectBall : MonoBehaviour
 				// A catch after a deflection earns 10 experience.
 				gameController.addExp(hit, 10);
 			}
-			if ((!(ballLoose))) {
+			if (!ballLoose) {
 				gameController.markPassComplete(base.transform.position);
 			}
 			gameController.runningBall();

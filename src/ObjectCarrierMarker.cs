@@ -40,13 +40,13 @@ public class ObjectCarrierMarker : MonoBehaviour
 		}
 		// Between x -5 and 5 neither branch runs, so the side last chosen stays, avoiding flicker
 		// near the centre.
-		if ((base.transform.position.x < -5)) {
+		if (base.transform.position.x < -5) {
 			playerName_Right.renderer.enabled = true;
 			playerName_Left.renderer.enabled = false;
 			PlayerPosition_Right.renderer.enabled = true;
 			PlayerPosition_Left.renderer.enabled = false;
 		}
-		if ((base.transform.position.x > 5)) {
+		if (base.transform.position.x > 5) {
 			playerName_Right.renderer.enabled = false;
 			playerName_Left.renderer.enabled = true;
 			PlayerPosition_Right.renderer.enabled = false;
@@ -63,8 +63,8 @@ public class ObjectCarrierMarker : MonoBehaviour
 		int rank = Mathf.FloorToInt(totalExp / 10f + 0.01f);
 		playerName_Right.text = player.name;
 		playerName_Left.text = player.name;
-		PlayerPosition_Right.text = ("Rank " + rank);
-		PlayerPosition_Left.text = ("Rank " + rank);
+		PlayerPosition_Right.text = "Rank " + rank;
+		PlayerPosition_Left.text = "Rank " + rank;
 	}
 
 	public virtual void hideMarker()

@@ -122,9 +122,9 @@ public class ObjectPassControl : MonoBehaviour
 			// second.
 			float timerDist = aimTimerTrim * 2;
 			// A drag of 3 units or less is treated as no aim and is shown in black.
-			if (!(dist <= 3))
+			if (dist > 3)
 			{
-				if (!(timerDist >= 1))
+				if (timerDist < 1)
 				{
 					controlMat.color = Color.Lerp(Color.green, Color.yellow, timerDist);
 				}
@@ -254,7 +254,7 @@ public class ObjectPassControl : MonoBehaviour
 				Vector3 distanceVect = cursor.position - relativePos;
 				// Squared distance is enough here because it is only compared, never shown.
 				float distance = distanceVect.sqrMagnitude;
-				if (!(distance >= smallestDist))
+				if (distance < smallestDist)
 				{
 					closestTarget = receiver.transform;
 					smallestDist = distance;

@@ -274,7 +274,7 @@ public class TeamController : MonoBehaviour
     public virtual void select(Transform selectedPlayer)
     {
         // Only for now for Team 1
-        if (!(transform.name == "Team1"))
+        if (transform.name != "Team1")
             return;
         UnitController unitController = (UnitController)selectedPlayer.GetComponent(typeof(UnitController));
         // Handle receiver controls
@@ -326,7 +326,7 @@ public class TeamController : MonoBehaviour
             float distancePass = (passer.position - players[count].position).sqrMagnitude;
             // Compares squared distance, so players within about 2.55 units of the passer jump
             // (2.55 squared is about 6.5).
-            if (!(distancePass >= 6.5f))
+            if (distancePass < 6.5f)
             {
                 unitController = (UnitController)players[count].GetComponent(typeof(UnitController));
                 unitController.jump();

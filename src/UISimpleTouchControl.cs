@@ -50,7 +50,7 @@ public class UISimpleTouchControl : UnityEngine.MonoBehaviour {
 					Physics.Raycast (ray, out hit);
 					// hit.transform is null when the ray misses, and tap then treats it as having
 					// no target.
-					if(!(touchTime>=tapTime)) uiManager.tap(hit.transform,-1);
+					if(touchTime < tapTime) uiManager.tap(hit.transform,-1);
 				}
 
 			
@@ -71,7 +71,7 @@ public class UISimpleTouchControl : UnityEngine.MonoBehaviour {
 				if (finger.phase == TouchPhase.Ended)
 				{
 					Physics.Raycast (ray2, out hit2);
-					if(!(touchTime>=tapTime)) uiManager.tap(hit2.transform,-1);
+					if(touchTime < tapTime) uiManager.tap(hit2.transform,-1);
 				}
 			}
 		}

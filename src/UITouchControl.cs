@@ -58,7 +58,7 @@ public class UITouchControl : MonoBehaviour
 			touchTime[i] = touchTime[i] + this.deltaTime;
 			// Movement past 5 units either way on an axis, or a press longer than tapTime, is no
 			// longer a tap.
-			if (!((this.touchDistance.x >= -5)) || !((this.touchDistance.x <= 5)) || !((this.touchDistance.y >= -5)) || !((this.touchDistance.y <= 5)) || !((this.touchTime[i] <= this.tapTime))) {
+			if (this.touchDistance.x < -5 || this.touchDistance.x > 5 || this.touchDistance.y < -5 || this.touchDistance.y > 5 || this.touchTime[i] > this.tapTime) {
 				gestureArmed[i] = false;
 			}
 			if (item.phase == TouchPhase.Ended) {
