@@ -242,9 +242,9 @@ public virtual void middleLinebacker (Transform unit)
 		}
 		else
 		{
-			Vector3 three = target.position;
+			Vector3 targetPosition = target.position;
 			// Holds 6 units past the line of scrimmage level with the quarterback's x, facing him.
-			var posTarg = new Vector2(three.x, lineOfScrimmage + 6); //Stay 6 away from LOS
+			var posTarg = new Vector2(targetPosition.x, lineOfScrimmage + 6); //Stay 6 away from LOS
 			controller.setLookAt(target);
 			controller.gotoPosition(posTarg);
 		}

@@ -27,8 +27,4 @@ public class PreSetPathController : MonoBehaviour
 		}
 		return path;
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

@@ -34,8 +34,4 @@ public class SceneCompositor : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

@@ -100,31 +100,31 @@ public class SettingsContainer : MonoBehaviour
 	
 	public virtual string[] getLevelDescription(int levelIndex)
 	{
-		var tempAsset = (TextAsset)(Resources.Load("Desc_Game" + (levelIndex + 1)));
+		var tempAsset = (TextAsset)Resources.Load("Desc_Game" + (levelIndex + 1));
 		// File format is title:description, split on colons, so neither part can contain a colon.
-		return tempAsset.text.Split(":"[0]);
+		return tempAsset.text.Split(':');
 	}
 	
 	public virtual string getGroupTitle(int levelIndex)
 	{
 		// Unlike the Desc_Game and Team_Game lookups, the group file name uses the index as is,
 		// without adding one.
-		var tempAsset = (TextAsset)(Resources.Load("Desc_Group" + levelIndex));
-		var tempSplit = tempAsset.text.Split(":"[0]);
+		var tempAsset = (TextAsset)Resources.Load("Desc_Group" + levelIndex);
+		var tempSplit = tempAsset.text.Split(':');
 		return tempSplit[0];
 	}
 	
 	public virtual string getGroupInfo(int levelIndex)
 	{
-		var tempAsset = (TextAsset)(Resources.Load("Desc_Group" + levelIndex));
-		var tempSplit = tempAsset.text.Split(":"[0]);
+		var tempAsset = (TextAsset)Resources.Load("Desc_Group" + levelIndex);
+		var tempSplit = tempAsset.text.Split(':');
 		return tempSplit[1];
 	}
 	
 	public virtual string getTeamByLevel(int levelIndex)
 	{
-		var tempAsset = (TextAsset)(Resources.Load("Team_Game" + (levelIndex + 1)));
-		var tempSplit = tempAsset.text.Split(":"[0]);
+		var tempAsset = (TextAsset)Resources.Load("Team_Game" + (levelIndex + 1));
+		var tempSplit = tempAsset.text.Split(':');
 		return tempSplit[0];
 	}
 	
@@ -142,12 +142,12 @@ public class SettingsContainer : MonoBehaviour
 	{
 		currentLevelIndex = levelIndex;
 		string teamFile = teamData[levelIndex].text;
-		string[] teamString = teamFile.Split(":"[0]);
+		string[] teamString = teamFile.Split(':');
 		AITeamName = teamString[0];
 		int i;
 		for (i = 1; i < 12; i++)
 		{
-			string[] teamPos = teamString[i].Split(","[0]);
+			string[] teamPos = teamString[i].Split(',');
 			AINames[i - 1] = teamPos[0];
 			// Int32.Parse throws if a field is blank or not a number, which leaves the level only
 			// partly set up.
@@ -163,9 +163,5 @@ public class SettingsContainer : MonoBehaviour
 		string[] tempDescription = getLevelDescription(levelIndex);
 		levelTitle = tempDescription[0];
 		levelDescription = tempDescription[1];
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

@@ -111,22 +111,17 @@ public class SoundController : MonoBehaviour
 	/// </summary>
 	public virtual void playStars(int amount)
 	{
-		var _switch = amount;
-		if (_switch == 1)
+		if (amount == 1)
 		{
 			audio.PlayOneShot(oneStar);
 		}
-		else if (_switch == 2)
+		else if (amount == 2)
 		{
 			audio.PlayOneShot(twoStars);
 		}
-		else if (_switch == 3)
+		else if (amount == 3)
 		{
 			audio.PlayOneShot(threeStars);
 		}
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

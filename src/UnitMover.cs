@@ -45,21 +45,21 @@ public class UnitMover : MonoBehaviour {
 
 		if (gameController.currentState == PlayState.Ready) return;
 
-		Vector2 pos;
-		Vector2 rot;
+		Vector2 targetPos;
+		Vector2 unitPos;
 		currentSpeed = baseSpeed;
 		// Each point of speed adds 0.075 while boosted, e.g. speed 10 gives +0.75.
 		if (boost) currentSpeed += speed * 0.075f;
 		float checkTackled;
 
 		if (currentStep != -1 && !gotoControl) {
-			pos = currentPath[currentStep];
-			rot = new Vector2(transform.position.x, transform.position.z);
+			targetPos = currentPath[currentStep];
+			unitPos = new Vector2(transform.position.x, transform.position.z);
 			currentStepTime += Time.deltaTime;
-			rotGoal = Util.getDirection(rot, pos);
+			rotGoal = Util.getDirection(unitPos, targetPos);
 
 			//check arrival
-			if ((rot - pos).sqrMagnitude < 0.5f) setWayPoint();
+			if ((unitPos - targetPos).sqrMagnitude < 0.5f) setWayPoint();
 			// Only generated paths skip a waypoint after three seconds stuck; preset routes wait
 			// until the point is actually reached.
 			if (currentStepTime > 3 && !pathPreSet) setWayPoint();
@@ -67,14 +67,14 @@ public class UnitMover : MonoBehaviour {
 		} else if (gameController.currentState != PlayState.PlayOver || unitAnimator.currentState == AnimState.Dead) {
 		
 			if (gotoControl) {
-				rot = new Vector2(transform.position.x, transform.position.z);
-				rotGoal = Util.getDirection(rot, gotoGoal) + rotOffset;
-				if ((rot - gotoGoal).sqrMagnitude < 0.5f) gotoEnd();
+				unitPos = new Vector2(transform.position.x, transform.position.z);
+				rotGoal = Util.getDirection(unitPos, gotoGoal) + rotOffset;
+				if ((unitPos - gotoGoal).sqrMagnitude < 0.5f) gotoEnd();
 
 			} else if (chaseTarget && !gotoControl) {
-				pos = new Vector2(chaseTarget.position.x, chaseTarget.position.z);
-				rot = new Vector2(transform.position.x, transform.position.z);
-				rotGoal = Util.getDirection(rot, pos) + rotOffset;
+				targetPos = new Vector2(chaseTarget.position.x, chaseTarget.position.z);
+				unitPos = new Vector2(transform.position.x, transform.position.z);
+				rotGoal = Util.getDirection(unitPos, targetPos) + rotOffset;
 				
 			} else {
 				currentSpeed = 0;
